@@ -684,7 +684,7 @@ public sealed class DataBuilder : TypeModel {
 		return System.Array.IndexOf(knownTypes, type);
 	}
 
-	protected internal override void Serialize(int key, object value, ProtoBuf.ProtoWriter dest) {
+	protected override void Serialize(int key, object value, ProtoBuf.ProtoWriter dest) {
 		switch (key) {
 			case 0:
 				Write((Data.GameData)value, dest);
@@ -707,7 +707,7 @@ public sealed class DataBuilder : TypeModel {
 		}
 	}
 
-	protected internal override object Deserialize(int key, object obj, ProtoBuf.ProtoReader source) {
+	protected override object Deserialize(int key, object obj, ProtoBuf.ProtoReader source) {
 		switch (key) {
 			case 0:
 				return Read((Data.GameData)obj, source);

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using PriveLio.Extensions;
 using PriveLio.Diagnostics;
-using SeltaVex;
 using Data;
 using System.Linq;
 using Holoville.HOTween;
@@ -484,7 +483,7 @@ public class BoardTile : Tile {
 
 	public void UndoDice() {
 		if (dice.activeSelf) {
-			IxneTix.Play("block_out");
+			BMSoundHelper.Play("block_out");
 			dice.SetActive (false);
 			number = 0;
 			blockDropEffect.SetActive (false);
@@ -683,7 +682,7 @@ public class BoardTile : Tile {
 
 	#region Mystery 
 
-	public void SetMysteryZone(DIRECTION dir, bool isActive, bool isAnimation) {
+	public void SetMysteryZone(DIRECTION dir, bool isActive, bool isAnimation = false) {
 		GameObject go = null;
 		if (dir == DIRECTION.A) {
 			go = sumUp;
@@ -1003,7 +1002,7 @@ public class BoardTile : Tile {
 	/// <summary>
 	/// Fades the in tile.
 	/// </summary>
-	public void FadeInTile(float time) {
+	public void FadeInTile(float time = 0.3f) {
 		FadeInBgTile(time);
 
 		FadeInMirror(time);
@@ -1079,7 +1078,7 @@ public class BoardTile : Tile {
 
 	// 합블록 클릭시.
 	private void OnClickSumArea(tk2dUIItem item) {
-		IxneTix.Play ("button");
+		BMSoundHelper.Play ("button");
 		
 		List<BoardTile> list = GetBoardTileList(item.gameObject);
 		StartAnimationSumList(list);

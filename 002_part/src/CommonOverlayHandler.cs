@@ -325,7 +325,7 @@ public class CommonOverlayHandler : MonoBehaviour, IUIOverlay {
 
     void OnClosePausePopup (object obj) {
         PausePopupHandler.PAUSE_CLOSE_TYPE type = (PausePopupHandler.PAUSE_CLOSE_TYPE)obj;
-        if (type == PausePopupHandler.PAUSE_CLOSE_TYPE.MENU) {
+        if (type == PausePopupHandler.PAUSE_CLOSE_TYPE.HOME) {
             Scene.ChangeTo ("MainScene");
         } else if ( type == PausePopupHandler.PAUSE_CLOSE_TYPE.LEVEL ) {
 			Scene.ChangeTo( "LevelScene" );

@@ -154,7 +154,7 @@ public class DailyRewardPopupHandler : MonoBehaviour, IPopupWnd
 		// reward.
 		Scene.Lock();
 		Platform.SetRecoverPoint("videoad");
-		Context.AdManager.ShowVideo("DailyRewardPopupRewardAds", (bool success) =>
+		AdManager.ShowVideo("DailyRewardPopupRewardAds", (bool success) =>
 		{
 			if (success)
 			{

@@ -213,12 +213,12 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
         if (editorTile.SumUpRightNumber > 0)
         {
             editorTile.upRightDirLists.Clear();
-            SearchEditorTile(editorTile, Data.DIRECTION.UPRIGHT, ref editorTile.upRightDirLists);
+            SearchEditorTile(editorTile, Data.DIRECTION.UP_RIGHT, ref editorTile.upRightDirLists);
         }
         if (editorTile.SumDownRightNumber > 0)
         {
             editorTile.downRightDirLists.Clear();
-            SearchEditorTile(editorTile, Data.DIRECTION.DOWNRIGHT, ref editorTile.downRightDirLists);
+            SearchEditorTile(editorTile, Data.DIRECTION.DOWN_RIGHT, ref editorTile.downRightDirLists);
         }
         if (editorTile.SumDownNumber > 0)
         {
@@ -228,12 +228,12 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
         if (editorTile.SumDownLeftNumber > 0)
         {
             editorTile.downLeftDirLists.Clear();
-            SearchEditorTile(editorTile, Data.DIRECTION.DOWNLEFT, ref editorTile.downLeftDirLists);
+            SearchEditorTile(editorTile, Data.DIRECTION.DOWN_LEFT, ref editorTile.downLeftDirLists);
         }
         if (editorTile.SumUpLeftNumber > 0)
         {
             editorTile.upLeftDirLists.Clear();
-            SearchEditorTile(editorTile, Data.DIRECTION.UPLEFT, ref editorTile.upLeftDirLists);
+            SearchEditorTile(editorTile, Data.DIRECTION.UP_LEFT, ref editorTile.upLeftDirLists);
         }
     }
     /// <summary>
@@ -250,7 +250,7 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
             case Data.DIRECTION.DOWN:
                 et = GetTile(editorTile.PT.x, editorTile.PT.y + 1, editorTile.MysteryGroupNumber);
                 break;
-            case Data.DIRECTION.DOWNLEFT:
+            case Data.DIRECTION.DOWN_LEFT:
                 // Columns are offset, so the row of a diagonal neighbour depends on the parity of
                 // x. From an even column the lower diagonal is one row down, from an odd column it
                 // is the same row. Here DOWNLEFT moves to x + 1, which matches the mirrored
@@ -264,7 +264,7 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
                     et = GetTile(editorTile.PT.x + 1, editorTile.PT.y, editorTile.MysteryGroupNumber);
                 }
                 break;
-            case Data.DIRECTION.DOWNRIGHT:
+            case Data.DIRECTION.DOWN_RIGHT:
                 if (editorTile.PT.x % 2 == 0)
                 {
                     et = GetTile(editorTile.PT.x - 1, editorTile.PT.y + 1, editorTile.MysteryGroupNumber);
@@ -277,7 +277,7 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
             case Data.DIRECTION.UP:
                 et = GetTile(editorTile.PT.x, editorTile.PT.y - 1, editorTile.MysteryGroupNumber);
                 break;
-            case Data.DIRECTION.UPLEFT:
+            case Data.DIRECTION.UP_LEFT:
                 // The upper diagonals follow the same parity rule in reverse: the same row from an
                 // even column, one row up from an odd one.
                 if (editorTile.PT.x % 2 == 0)
@@ -289,7 +289,7 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
                     et = GetTile(editorTile.PT.x + 1, editorTile.PT.y - 1, editorTile.MysteryGroupNumber);
                 }
                 break;
-            case Data.DIRECTION.UPRIGHT:
+            case Data.DIRECTION.UP_RIGHT:
                 if (editorTile.PT.x % 2 == 0)
                 {
                     et = GetTile(editorTile.PT.x - 1, editorTile.PT.y, editorTile.MysteryGroupNumber);

@@ -43,7 +43,7 @@ public class NeedCoinsPopupHandler : MonoBehaviour, IPopupWnd
 		// paths reach.
 		Scene.Lock();
 		Platform.SetRecoverPoint("videoad");
-		Context.AdManager.ShowVideo("StoreRewardAds", (bool success) =>
+		AdManager.ShowVideo("StoreRewardAds", (bool success) =>
 		{
 			if (success == true)
 			{

@@ -860,7 +860,7 @@ public class PlaySceneHandler : MonoBehaviour , IGameScene, IHandlerBase
 	private void OnClosePausePopup(object obj)
 	{
 		PausePopupHandler.PAUSE_CLOSE_TYPE popupBtnType = (PausePopupHandler.PAUSE_CLOSE_TYPE) obj;
-		if (popupBtnType == PausePopupHandler.PAUSE_CLOSE_TYPE.LOBBY)
+		if (popupBtnType == PausePopupHandler.PAUSE_CLOSE_TYPE.HOME)
 		{
 			Scene.ChangeTo("MainScene");
 		}

@@ -45,7 +45,7 @@ public class RemoveAdsPopupHandler : MonoBehaviour, IPopupWnd
 		buyButton.GetComponent<Collider>().enabled = false;
 
 		// 상품 정보 가져오기
-		ShopItem shopItem = Context.UncleBill.GetShopItemByID("adsfree");
+		ShopItem shopItem = Store.UncleBill.GetShopItemByID("adsfree");
 
 		Scene.Lock("Loading...");
 
@@ -66,7 +66,7 @@ public class RemoveAdsPopupHandler : MonoBehaviour, IPopupWnd
 				if (BannerAnchor.BannerActive == true)
 				{
 					BannerAnchor.BannerActive = false;
-					Context.AdManager.Stop();
+					AdManager.Stop();
 				}
 
 				Scene.ClosePopup("RemoveAdsPopup");

@@ -55,7 +55,7 @@ public class SpecialOfferPopupHandler : MonoBehaviour, IPopupWnd {
         // the first is pending.
         getButton.GetComponent<Collider> ().enabled = false;
 
-        ShopItem item = Context.UncleBill.GetShopItemByID ("specialoffer");
+        ShopItem item = Store.UncleBill.GetShopItemByID ("specialoffer");
 
         Scene.Lock ("Loading...");
         Store.UncleBill.AskForBuy (item.GetPriceID(), item.consumable, (success) => {
@@ -70,7 +70,7 @@ public class SpecialOfferPopupHandler : MonoBehaviour, IPopupWnd {
                 // Buying the offer also turns off the banner and stops ads.
                 if (BannerAnchor.BannerActive) {
                     BannerAnchor.BannerActive = false;
-                    Context.AdManager.Stop ();
+                    AdManager.Stop ();
                 }
                 
                 Scene.SendMessage<CommonOverlayHandler> ("UpdateCoin", false);

@@ -52,7 +52,7 @@ public class StorePopupHandler : MonoBehaviour, IPopupWnd {
     }
 
     void MakeStoreItems () {
-        ShopItem[] allItems = Context.UncleBill.shopItems;
+        ShopItem[] allItems = Store.UncleBill.shopItems;
         float topPos = 5.0f;
         float interval = 2.04f;
         
@@ -87,7 +87,7 @@ public class StorePopupHandler : MonoBehaviour, IPopupWnd {
             Scene.Unlock ();
             if (items != null) {
                 foreach (string item in items) {
-                    ShopItem targetItem = Context.UncleBill.GetShopItemByPriceID (item);
+                    ShopItem targetItem = Store.UncleBill.GetShopItemByPriceID (item);
                     // Only non-consumables are restored; the first reward is used to check whether
                     // the item is already owned.
                     if (targetItem != null && !targetItem.consumable) {

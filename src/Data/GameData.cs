@@ -1,0 +1,5 @@
+namespace Data {
+	public class GameData {
+		public string key;
+	}
+}

@@ -1,0 +1,55 @@
+using UnityEngine;
+
+/// <summary>
+/// What plays: the music that PlayBGM starts and the last effect. There is no audio device; the music
+/// is heard only while EnableBGM is on, effects only while EnableSFX is on. Both are kept in PlayerPrefs.
+/// </summary>
+public static class BMSoundHelper {
+	static string bgm;
+
+	public static string LastSFX { get; private set; }
+
+	public static bool EnableSFX {
+		get { return PlayerPrefs.GetInt("EnableSFX", 1) != 0; }
+		set {
+			PlayerPrefs.SetInt("EnableSFX", value ? 1 : 0);
+			PlayerPrefs.Save();
+		}
+	}
+
+	public static bool EnableBGM {
+		get { return PlayerPrefs.GetInt("EnableBGM", 1) != 0; }
+		set {
+			PlayerPrefs.SetInt("EnableBGM", value ? 1 : 0);
+			PlayerPrefs.Save();
+		}
+	}
+
+	/// <summary>
+	/// The music heard now, or null.
+	/// </summary>
+	public static string Audible {
+		get { return EnableBGM ? bgm : null; }
+	}
+
+	public static void Play(string name, bool loop = false, float volume = 1f) {
+		if (EnableSFX) {
+			LastSFX = name;
+		}
+	}
+
+	public static bool IsPlaying(string name) {
+		return bgm == name;
+	}
+
+	public static void PlayBGM(string name, float fadeTime, bool loop = true, bool crossFade = true) {
+		bgm = name;
+		if (EnableBGM) {
+			Debug.Log("BGM " + name);
+		}
+	}
+
+	public static void StopBGM(float delay, bool fadeOut, float fadeTime) {
+		bgm = null;
+	}
+}
