@@ -456,8 +456,8 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 
         Level level = SaveLevel();
 
-        // levels is never assigned in this class, so it stays null until it is created here on the
-        // first save. While it is null, New, Add and Delete do nothing.
+        // levels stays null until OnClickLoad fills it or the first save creates it here. While it
+        // is null, New, Add and Delete do nothing.
         if (levels == null)
         {
             levels = new List<Level>();
@@ -485,12 +485,7 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
         // The whole package is rewritten on every save. With a postfix set, it is written to a
         // subfolder named after that postfix.
         string jsonStr = JsonWriter.Serialize(levels.ToArray());
-        string baseFolder = "Assets/Data/text/";
-        if (DataContainer<Root>.GetPostfix() != string.Empty)
-        {
-            baseFolder = string.Format("Assets/Data/text/{0}/", DataContainer<Root>.GetPostfix());
-        }
-        string filePath = string.Format("{0}{1}.txt", baseFolder, packageId);
+        string filePath = GetPackageFilePath();
         File.WriteAllText(filePath, jsonStr);
         Debug.Log("EditorSceneHandler.OnClickSave : " + filePath);
 
@@ -553,9 +548,22 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
         level.key = string.Format("packages.{0}.levels.{1}", packageId, CurrentLevelIndex);
         return level;
     }
+    private string GetPackageFilePath()
+    {
+        string baseFolder = "Assets/Data/text/";
+        if (DataContainer<Root>.GetPostfix() != string.Empty)
+        {
+            baseFolder = string.Format("Assets/Data/text/{0}/", DataContainer<Root>.GetPostfix());
+        }
+        return string.Format("{0}{1}.txt", baseFolder, packageId);
+    }
+    /// <summary>
+    /// Reads the package's levels from its text and shows the one at CurrentLevelIndex.
+    /// </summary>
     public void OnClickLoad()
     {
-  
+        levels = new List<Level>(JsonReader.Deserialize<Level[]>(File.ReadAllText(GetPackageFilePath())));
+        LoadLevel();
     }
     public void LoadLevel()
     {
@@ -1027,6 +1035,7 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
                 }
             }
         }
+        Debug.Log(result.ToString());
     }
 
     private bool CompareSameTileInfo(TileInfo tInfo1, TileInfo tInfo2)
@@ -1096,8 +1105,20 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
         }
     }
 
+    /// <summary>
+    /// Swaps the levels at switchLevelIndex1 and switchLevelIndex2; their index and key follow their new places.
+    /// </summary>
     public void SwitchLevel()
     {
+        Level level = levels[switchLevelIndex1];
+        levels[switchLevelIndex1] = levels[switchLevelIndex2];
+        levels[switchLevelIndex2] = level;
+        foreach (int i in new int[] { switchLevelIndex1, switchLevelIndex2 })
+        {
+            levels[i].index = i;
+            levels[i].key = string.Format("packages.{0}.levels.{1}", packageId, i);
+        }
+        LoadLevel();
     }
     private void ResetHint()
     {

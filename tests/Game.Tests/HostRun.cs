@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using Xunit;
+
+/// <summary>
+/// Plays the game as a player does: the host started with a PlayerPrefs folder of its own, the
+/// player's actions on its standard input, and what it printed.
+/// </summary>
+public class HostRun : IDisposable {
+	public readonly string PrefsFolder = Directory.CreateTempSubdirectory("game-prefs-").FullName;
+	public string WorkFolder = RepoRoot;
+	public readonly Dictionary<string, string> Env = new Dictionary<string, string>();
+
+	public static string RepoRoot {
+		get {
+			DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
+			while (!File.Exists(Path.Combine(dir.FullName, "Game.csproj"))) {
+				dir = dir.Parent;
+			}
+			return dir.FullName;
+		}
+	}
+
+	public void Dispose() {
+		Directory.Delete(PrefsFolder, true);
+	}
+
+	/// <summary>
+	/// Starts the game (at the scene named, else the main menu), plays the commands and returns
+	/// everything the host printed.
+	/// </summary>
+	public string Play(string commands, string scene = null) {
+		string configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent.Parent.Name;
+		string host = Path.Combine(RepoRoot, "host", "bin", configuration, "net10.0", "Host.dll");
+		ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + host + "\" " + (scene ?? "")) {
+			WorkingDirectory = WorkFolder,
+			RedirectStandardInput = true,
+			RedirectStandardOutput = true,
+		};
+		start.Environment["PERSISTENT_DATA_PATH"] = PrefsFolder;
+		foreach (KeyValuePair<string, string> pair in Env) {
+			start.Environment[pair.Key] = pair.Value;
+		}
+		using (Process process = Process.Start(start)) {
+			process.StandardInput.Write(commands.Replace("; ", "\n") + "\n");
+			process.StandardInput.Close();
+			string output = process.StandardOutput.ReadToEnd();
+			process.WaitForExit();
+			Assert.DoesNotContain("rror", output);
+			return output;
+		}
+	}
+
+	/// <summary>
+	/// The roots shown by the last `show`, bottom to top.
+	/// </summary>
+	public static string[] Shown(string output) {
+		List<string> lines = output.Split('\n').ToList();
+		List<string> roots = new List<string>();
+		for (int i = lines.LastIndexOf("end") - 1; i >= 0 && (lines[i].StartsWith("  ") || !lines[i].Contains(' ')); i--) {
+			if (!lines[i].StartsWith("  ")) {
+				roots.Insert(0, lines[i]);
+			}
+		}
+		return roots.ToArray();
+	}
+
+	/// <summary>
+	/// PlayerPrefs as the game saved them.
+	/// </summary>
+	public Dictionary<string, JsonElement> Prefs() {
+		string file = Path.Combine(PrefsFolder, "PlayerPrefs.json");
+		return File.Exists(file) ? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(file)) : new Dictionary<string, JsonElement>();
+	}
+
+	/// <summary>
+	/// Adds keys to PlayerPrefs before a start, as earlier play would have left them.
+	/// </summary>
+	public void SetPrefs(Dictionary<string, object> values) {
+		Dictionary<string, JsonElement> prefs = Prefs();
+		foreach (KeyValuePair<string, object> pair in values) {
+			prefs[pair.Key] = JsonSerializer.SerializeToElement(pair.Value);
+		}
+		File.WriteAllText(Path.Combine(PrefsFolder, "PlayerPrefs.json"), JsonSerializer.Serialize(prefs));
+	}
+}
