@@ -11,37 +11,52 @@ public static class Program
 	const float SettleSeconds = 0.1f;
 
 	public static void Main(string[] args) {
-		GameObject director = new GameObject("Director");
-		director.AddComponent<Director>().firstScene = args.Length > 0 ? args[0] : "MainScene";
-		FrameLoop.Run(1f);
+		Start(args.Length > 0 ? args[0] : "MainScene");
 		string line;
 		while (!Application.isQuitting && (line = Console.ReadLine()) != null) {
-			if (line.Trim() == "" || line.StartsWith("#")) {
-				continue;
-			}
-			try {
-				Run(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries));
-			} catch (Exception e) {
-				Console.WriteLine("error: " + e);
-			}
+			Run(line);
 		}
 		PlayerPrefs.Save();
 	}
 
+	// What Unity does on start: the Director is created and the first second of frames runs.
+	public static void Start(string firstScene) {
+		GameObject director = new GameObject("Director");
+		director.AddComponent<Director>().firstScene = firstScene;
+		FrameLoop.Run(1f);
+	}
+
+	public static void Run(string line) {
+		if (line.Trim() == "" || line.StartsWith("#")) {
+			return;
+		}
+		try {
+			Run(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries));
+		} catch (Exception e) {
+			Console.WriteLine("error: " + e.Message);
+		}
+	}
+
 	static void Run(string[] words) {
+		bool acts = words[0] == "tap" || words[0] == "drag" || words[0] == "over" || words[0] == "wheel";
+		GameObject reached = acts ? Reachable(words[1]) : null;
+		if (acts && reached == null) {
+			Console.WriteLine("refused: " + words[1]);
+			return;
+		}
 		switch (words[0]) {
 		case "tap":
-			Tap(Reachable(words[1]));
+			Tap(reached);
 			break;
 		case "drag":
-			Drag(Reachable(words[1]), Find(words[2]));
+			Drag(reached, Find(words[2]));
 			break;
 		case "over":
-			Over(Reachable(words[1]), words[2] == "right" ? 1 : 0);
+			Over(reached, words[2] == "right" ? 1 : 0);
 			break;
 		case "wheel":
 			Input.SetAxis("Mouse ScrollWheel", float.Parse(words[2]));
-			Reachable(words[1]).SendMessage("OnMouseOver", null, SendMessageOptions.DontRequireReceiver);
+			reached.SendMessage("OnMouseOver", null, SendMessageOptions.DontRequireReceiver);
 			break;
 		case "key":
 			Input.SetKeyDown(KeyCode.Escape);
@@ -73,16 +88,14 @@ public static class Program
 		return found.gameObject;
 	}
 
-	// A player reaches only an active object with its collider on, not locked, under no popup.
+	// A player reaches only an active object with its collider on, not locked, under no popup; else null.
 	static GameObject Reachable(string path) {
 		GameObject go = Find(path);
 		Collider collider = go.GetComponent<Collider>();
 		GameObject top = Scene.Shown.Last();
 		bool covered = Scene.IsPopupOpen() && !path.StartsWith(top.name + "/") && path != top.name;
-		if (!go.activeInHierarchy || (collider != null && !collider.enabled) || Scene.IsLocked || covered) {
-			throw new InvalidOperationException("not reachable: " + path);
-		}
-		return go;
+		bool reachable = go.activeInHierarchy && (collider == null || collider.enabled) && !Scene.IsLocked && !covered;
+		return reachable ? go : null;
 	}
 
 	static void PointAt(Vector3 world) {
@@ -145,33 +158,41 @@ public static class Program
 	static void Show() {
 		foreach (GameObject root in Scene.Shown) {
 			Console.WriteLine(root.name);
-			ShowTree(root.transform, root.name);
+			ShowChildren(root.transform);
 		}
 		Console.WriteLine("end");
 	}
 
-	static void ShowTree(Transform t, string path) {
-		StringBuilder line = new StringBuilder();
-		TMPro.TextMeshPro tmp = t.GetComponent<TMPro.TextMeshPro>();
-		TextMesh textMesh = t.GetComponent<TextMesh>();
-		tk2dSprite sprite = t.GetComponent<tk2dSprite>();
-		Collider collider = t.GetComponent<Collider>();
-		if (tmp != null || textMesh != null) {
-			line.Append(" \"" + (tmp != null ? tmp.text : textMesh.text) + "\"");
-		}
-		if (sprite != null && sprite.spriteName != "") {
-			line.Append(" [" + sprite.spriteName + "]");
-		}
-		if (t.GetComponent<tk2dUIItem>() != null || t.GetComponent<TileInputManager>() != null || t.GetComponent<BlockInputManager>() != null) {
-			line.Append(collider != null && !collider.enabled ? " (locked)" : " (tap)");
-		}
-		if (line.Length > 0) {
-			Console.WriteLine("  " + path + line);
-		}
-		foreach (Transform child in t) {
-			if (child.gameObject.activeSelf) {
-				ShowTree(child, child.GetPath());
+	// Each active object: its path, text, sprite name, animator state and whether it takes a tap.
+	static void ShowChildren(Transform parent) {
+		foreach (Transform t in parent) {
+			if (!t.gameObject.activeSelf) {
+				continue;
 			}
+			StringBuilder line = new StringBuilder("  " + t.GetPath());
+			TMPro.TextMeshPro tmp = t.GetComponent<TMPro.TextMeshPro>();
+			TextMesh textMesh = t.GetComponent<TextMesh>();
+			tk2dSprite sprite = t.GetComponent<tk2dSprite>();
+			Animator animator = t.GetComponent<Animator>();
+			Collider collider = t.GetComponent<Collider>();
+			if (tmp != null || textMesh != null) {
+				line.Append(" \"" + (tmp != null ? tmp.text : textMesh.text) + "\"");
+			}
+			if (sprite != null && sprite.spriteName != "") {
+				line.Append(" [" + sprite.spriteName + "]");
+			}
+			Color color = sprite != null ? sprite.color : textMesh != null ? textMesh.color : Color.white;
+			if (color != Color.white) {
+				line.Append(string.Format(" #{0:X2}{1:X2}{2:X2}{3:X2}", (int)(color.r * 255 + 0.5f), (int)(color.g * 255 + 0.5f), (int)(color.b * 255 + 0.5f), (int)(color.a * 255 + 0.5f)));
+			}
+			if (animator != null && animator.state != "") {
+				line.Append(" {" + animator.state + "}");
+			}
+			if (t.GetComponent<tk2dUIItem>() != null || t.GetComponent<TileInputManager>() != null || t.GetComponent<BlockInputManager>() != null) {
+				line.Append(collider != null && !collider.enabled ? " (locked)" : " (tap)");
+			}
+			Console.WriteLine(line);
+			ShowChildren(t);
 		}
 	}
 }

@@ -34,8 +34,7 @@ public class HostRun : IDisposable {
 	/// everything the host printed.
 	/// </summary>
 	public string Play(string commands, string scene = null) {
-		string configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent.Parent.Name;
-		string host = Path.Combine(RepoRoot, "host", "bin", configuration, "net10.0", "Host.dll");
+		string host = Path.Combine(AppContext.BaseDirectory, "Host.dll");
 		ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + host + "\" " + (scene ?? "")) {
 			WorkingDirectory = WorkFolder,
 			RedirectStandardInput = true,
@@ -61,7 +60,7 @@ public class HostRun : IDisposable {
 	public static string[] Shown(string output) {
 		List<string> lines = output.Split('\n').ToList();
 		List<string> roots = new List<string>();
-		for (int i = lines.LastIndexOf("end") - 1; i >= 0 && (lines[i].StartsWith("  ") || !lines[i].Contains(' ')); i--) {
+		for (int i = lines.LastIndexOf("end") - 1; i >= 0 && lines[i] != "end" && (lines[i].StartsWith("  ") || !lines[i].Contains(' ')); i--) {
 			if (!lines[i].StartsWith("  ")) {
 				roots.Insert(0, lines[i]);
 			}
