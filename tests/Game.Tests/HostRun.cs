@@ -4,6 +4,8 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
+using Data;
+using JsonFx.Json;
 using Xunit;
 
 /// <summary>
@@ -66,6 +68,25 @@ public class HostRun : IDisposable {
 			}
 		}
 		return roots.ToArray();
+	}
+
+	/// <summary>
+	/// A shipped level as its package text holds it.
+	/// </summary>
+	public static Level Level(string packageId, int index) {
+		return JsonReader.Deserialize<Level[]>(File.ReadAllText(Path.Combine(RepoRoot, "Assets", "Data", "text", packageId + ".txt")))[index];
+	}
+
+	public static string Drag(int number, int tileIndex) {
+		return string.Format("drag PlayScene/Board/blockBoard/Block_0{0} PlayScene/Board/BoardTile[{1}]; ", number, tileIndex);
+	}
+
+	/// <summary>
+	/// The drags that solve a level once its board is built: each open tile gets its answer, the
+	/// mystery groups in their order; then the clear effect and popup get their time.
+	/// </summary>
+	public static string Solve(string packageId, int index) {
+		return string.Concat(Level(packageId, index).tileInfos.Where(t => t.fixedDice == 0).OrderBy(t => t.mysteryGroup).Select(t => Drag(t.answer, t.index))) + "wait 3; ";
 	}
 
 	/// <summary>
