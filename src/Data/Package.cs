@@ -1,20 +1,8 @@
 namespace Data {
-	public class Package {
-		public string key;
+	public class Package : RecordHolder {
 		public string id;
 		public string name;
 		public Level[] levels;
-
-		private Record _record;
-
-		public Record record {
-			get {
-				if (_record == null) {
-					_record = Record.Load(key);
-				}
-				return _record;
-			}
-		}
 
 		/// <summary>
 		/// One star for each cleared level.
@@ -31,10 +19,6 @@ namespace Data {
 				}
 				return count;
 			}
-		}
-
-		public void SaveContext() {
-			Record.Save(key, record);
 		}
 	}
 }

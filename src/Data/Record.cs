@@ -45,4 +45,26 @@ namespace Data {
 			PlayerPrefs.Save();
 		}
 	}
+
+	/// <summary>
+	/// A package, level or tile: its key names its place, and its record is read lazily by that key.
+	/// </summary>
+	public class RecordHolder {
+		public string key;
+
+		private Record _record;
+
+		public Record record {
+			get {
+				if (_record == null) {
+					_record = Record.Load(key);
+				}
+				return _record;
+			}
+		}
+
+		public void SaveContext() {
+			Record.Save(key, record);
+		}
+	}
 }

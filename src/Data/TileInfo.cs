@@ -1,6 +1,5 @@
 namespace Data {
-	public class TileInfo {
-		public string key;
+	public class TileInfo : RecordHolder {
 		public int index;
 		public int x;
 		public int y;
@@ -10,20 +9,5 @@ namespace Data {
 		public int fixedDice;
 		public int mirrorGroup;
 		public int mysteryGroup;
-
-		private Record _record;
-
-		public Record record {
-			get {
-				if (_record == null) {
-					_record = Record.Load(key);
-				}
-				return _record;
-			}
-		}
-
-		public void SaveContext() {
-			Record.Save(key, record);
-		}
 	}
 }
