@@ -51,7 +51,7 @@ public class HostRun : IDisposable {
 			process.StandardInput.Close();
 			string output = process.StandardOutput.ReadToEnd();
 			process.WaitForExit();
-			Assert.DoesNotContain("rror", output);
+			Assert.DoesNotMatch("[Ee]rror", output);
 			return output;
 		}
 	}
