@@ -4,7 +4,8 @@ using UnityEngine;
 namespace PriveLio.Extensions {
 	public static class GameObjectBlinkExtension {
 		/// <summary>
-		/// Shows the object and blinks its sprite down to the alpha and back, count times over the time.
+		/// Shows the object, blinks its sprite down to the alpha and back, count times over the time,
+		/// and hides it again.
 		/// </summary>
 		public static void Blink2(this GameObject go, int count, float time, float alpha) {
 			go.SetActive(true);
@@ -15,7 +16,8 @@ namespace PriveLio.Extensions {
 			Color c = sprite.color;
 			HOTween.To(sprite, time / (2 * count), new TweenParms()
 				.Prop("color", new Color(c.r, c.g, c.b, alpha))
-				.Loops(2 * count, LoopType.Yoyo));
+				.Loops(2 * count, LoopType.Yoyo)
+				.OnComplete(() => go.SetActive(false)));
 		}
 	}
 }
