@@ -6,7 +6,7 @@ using Data;
 using JsonFx.Json;
 using Xunit;
 
-// Job 19 (level editor: load, paint, answers, sums, save and its refusals, play), on a copy of Assets.
+// Job 19 (level editor: load, paint, answers, sums and their check colours, save and its refusals, switch, play), on a copy of Assets.
 public class EditorTests : IDisposable {
 	const string Tile = "EditorScene/BoardRoot/EditorTile";
 	readonly string work = Directory.CreateTempSubdirectory("game-editor-").FullName;
@@ -98,6 +98,39 @@ public class EditorTests : IDisposable {
 				+ "tap EditorScene/FixedDiceGroup/FixedDices/FixedDice3; tap " + Tile + "[10]; tap EditorScene/OnClickSave");
 			TileInfo fixedTile = SavedLevels()[0].tileInfos[0];
 			Assert.Equal((10, 3, 0), (fixedTile.index, fixedTile.fixedDice, fixedTile.answer));
+		}
+	}
+
+	[Fact]
+	public void TheSumCheckColoursALineGreenWhileItsAnswersAddUp() {
+		using (HostRun game = new HostRun()) {
+			string[] screens = Edit(game, "set EditorScene EditorSceneHandler.currentLevelIndex 3; tap EditorScene/OnClickLoad; "
+				+ "tap EditorScene/CheckAvailableSumValue; show; wheel " + Tile + "[18] -1; show").Split("\nend\n");
+			Assert.Contains(Tile + "[18]/DownLeft/Bg #B0E249FF", screens[0]);
+			Assert.Contains(Tile + "[18]/Answer \"5\"", screens[1]);
+			Assert.Contains(Tile + "[18]/DownLeft/Bg #3C3C3CFF", screens[1]);
+		}
+	}
+
+	[Fact]
+	public void SwitchLevelSwapsTwoLevelsWithTheirIndexAndKey() {
+		using (HostRun game = new HostRun()) {
+			Edit(game, "set EditorScene EditorSceneHandler.switchLevelIndex2 1; tap EditorScene/OnClickLoad; tap EditorScene/SwitchLevel; tap EditorScene/OnClickSave");
+			Level[] before = JsonReader.Deserialize<Level[]>(shipped);
+			Level[] after = SavedLevels();
+			Assert.Equal(before[1].tileInfos.Select(t => t.index), after[0].tileInfos.Select(t => t.index));
+			Assert.Equal(before[0].tileInfos.Select(t => t.index), after[1].tileInfos.Select(t => t.index));
+			Assert.Equal((0, "packages.package1.levels.0"), (after[0].index, after[0].key));
+			Assert.Equal((1, "packages.package1.levels.1"), (after[1].index, after[1].key));
+		}
+	}
+
+	[Fact]
+	public void TheDuplicateCheckLogsLevelsWithTheSameTiles() {
+		using (HostRun game = new HostRun()) {
+			File.WriteAllText(Path.Combine(work, "Assets", "Data", "text", "copy.txt"), "[" + JsonWriter.Serialize(JsonReader.Deserialize<Level[]>(shipped)[2]) + "]");
+			string output = Edit(game, "tap EditorScene/CheckDuplicationLevel");
+			Assert.Matches("\\[packages.package1.levels.2\\] - 2 and \\[packages.package1.levels.2\\] - 2, \n", output);
 		}
 	}
 }
