@@ -170,4 +170,17 @@ public class PlayTests {
 			Assert.Contains("CommonOverlay/CoinInfo/CoinText \"170\"", screens[2]);
 		}
 	}
+
+	[Fact]
+	public void IdleTimeHighlightsTheSmallestSumLineAndATappedSumHighlightsItsOwn() {
+		using (HostRun game = After(0)) {
+			string[] screens = Screens(game.Play(Menu + "wait 6.5; show; wait 3; tap " + Tile + "[35]/UpLeft; show"));
+			Assert.Contains(Tile + "[37]/Fg", screens[0]);
+			Assert.Contains(Tile + "[36]/Fg", screens[0]);
+			Assert.DoesNotContain(Tile + "[35]/Fg", screens[0]);
+			Assert.Contains(Tile + "[35]/Fg", screens[1]);
+			Assert.Contains(Tile + "[36]/Fg", screens[1]);
+			Assert.DoesNotContain(Tile + "[37]/Fg", screens[1]);
+		}
+	}
 }
