@@ -99,7 +99,7 @@ public static class Program
 	}
 
 	static void PointAt(Vector3 world) {
-		Input.mousePosition = new Camera().WorldToScreenPoint(world);
+		Input.mousePosition = Scene.SceneCamera.WorldToScreenPoint(world);
 	}
 
 	static void Tap(GameObject go) {

@@ -1,13 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// What plays: the music that PlayBGM starts and the last effect. There is no audio device; the music
-/// is heard only while EnableBGM is on, effects only while EnableSFX is on. Both are kept in PlayerPrefs.
+/// What plays, printed as it is heard: the music that PlayBGM starts and the effects. There is no
+/// audio device; music is heard only while EnableBGM is on, effects while EnableSFX is on. Both
+/// switches are kept in PlayerPrefs.
 /// </summary>
 public static class BMSoundHelper {
 	static string bgm;
-
-	public static string LastSFX { get; private set; }
 
 	public static bool EnableSFX {
 		get { return PlayerPrefs.GetInt("EnableSFX", 1) != 0; }
@@ -25,16 +24,9 @@ public static class BMSoundHelper {
 		}
 	}
 
-	/// <summary>
-	/// The music heard now, or null.
-	/// </summary>
-	public static string Audible {
-		get { return EnableBGM ? bgm : null; }
-	}
-
 	public static void Play(string name, bool loop = false, float volume = 1f) {
 		if (EnableSFX) {
-			LastSFX = name;
+			Debug.Log("SFX " + name);
 		}
 	}
 

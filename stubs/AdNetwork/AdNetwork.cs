@@ -1,12 +1,10 @@
 // Stand-in for the ad network (there are no ads here): a video is shown and reported watched, an
-// interstitial closes at once, a banner is only recorded.
+// interstitial closes at once; there is no banner to hide.
 using System;
 using UnityEngine;
 
 public static class AdNetwork
 {
-	public static bool BannerShown { get; private set; }
-
 	public static bool IsVideoReady() {
 		return true;
 	}
@@ -22,6 +20,6 @@ public static class AdNetwork
 	}
 
 	public static void HideBanner() {
-		BannerShown = false;
+		Debug.Log("AdNetwork: banner hidden");
 	}
 }

@@ -77,8 +77,6 @@ namespace Holoville.HOTween
 			}
 		}
 
-		public bool isComplete { get; private set; }
-
 		object Get(MemberInfo m) {
 			return m is PropertyInfo ? ((PropertyInfo)m).GetValue(target) : ((FieldInfo)m).GetValue(target);
 		}
@@ -121,7 +119,6 @@ namespace Holoville.HOTween
 				Set(members[i], Lerp(starts[i], parms.props[i].Value, t));
 			}
 			if (finished) {
-				isComplete = true;
 				killed = true;
 				if (parms.onComplete != null) {
 					parms.onComplete();

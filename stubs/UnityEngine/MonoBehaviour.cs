@@ -210,10 +210,6 @@ namespace UnityEngine
 		public void Invoke(string methodName, float time) {
 			FrameLoop.invokes.Add(new KeyValuePair<MonoBehaviour, KeyValuePair<string, float>>(this, new KeyValuePair<string, float>(methodName, Time.time + time)));
 		}
-
-		public void CancelInvoke() {
-			FrameLoop.invokes.RemoveAll(i => i.Key == this);
-		}
 	}
 
 	// The frame loop: Start, Update, coroutines and Invoke, then WaitForEndOfFrame, as Unity orders them.

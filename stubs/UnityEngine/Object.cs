@@ -51,8 +51,6 @@ namespace UnityEngine
 			GameObject go = obj is Transform ? ((Transform)obj).gameObject : (GameObject)obj;
 			go.DestroyTree();
 		}
-
-		public static void DontDestroyOnLoad(Object obj) { }
 	}
 
 	public sealed class GameObject : Object
