@@ -11,7 +11,7 @@ public class CoinTests {
 	}
 
 	static string Part(string output, int show) {
-		return output.Split("\nend")[show];
+		return HostRun.Screens(output)[show];
 	}
 
 	[Fact]
@@ -160,7 +160,7 @@ public class CoinTestsPaidStore {
 		Dictionary<string, JsonElement> saved = JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(Path.Combine(prefs, "PlayerPrefs.json")));
 		Directory.Delete(prefs, true);
 		Assert.DoesNotContain("rror", text);
-		string[] shows = text.Split("\nend");
+		string[] shows = HostRun.Screens(text);
 		Assert.Contains("AppStore: purchase specialoffer paid", shows[0]);
 		Assert.Contains("CommonOverlay/CoinInfo/CoinText \"1,100\"", shows[0]);
 		Assert.DoesNotContain("SpecialOffer", shows[0].Substring(shows[0].IndexOf("\nMainScene")));

@@ -44,7 +44,7 @@ public class EditorTests : IDisposable {
 			string output = Edit(game, "set EditorScene EditorSceneHandler.currentLevelIndex 3; tap EditorScene/OnClickLoad; show; "
 				+ "over " + Tile + "[10] left; wheel " + Tile + "[10] -1; set " + Tile + "[10] EditorTile.sumUpNumber 1; "
 				+ "tap EditorScene/OnClickSave; tap EditorScene/OnClickPlay; wait 2; show");
-			string[] screens = output.Split("\nend\n");
+			string[] screens = HostRun.Screens(output);
 			Assert.Contains("EditorScene/LevelText \"package1 Level - 4,  Set\"", screens[0]);
 			Assert.Contains(Tile + "[18]/Answer \"4\"", screens[0]);
 			Assert.Contains(Tile + "[18]/DownLeft/Number \"9\"", screens[0]);
@@ -104,8 +104,8 @@ public class EditorTests : IDisposable {
 	[Fact]
 	public void TheSumCheckColoursALineGreenWhileItsAnswersAddUp() {
 		using (HostRun game = new HostRun()) {
-			string[] screens = Edit(game, "set EditorScene EditorSceneHandler.currentLevelIndex 3; tap EditorScene/OnClickLoad; "
-				+ "tap EditorScene/CheckAvailableSumValue; show; wheel " + Tile + "[18] -1; show").Split("\nend\n");
+			string[] screens = HostRun.Screens(Edit(game, "set EditorScene EditorSceneHandler.currentLevelIndex 3; tap EditorScene/OnClickLoad; "
+				+ "tap EditorScene/CheckAvailableSumValue; show; wheel " + Tile + "[18] -1; show"));
 			Assert.Contains(Tile + "[18]/DownLeft/Bg #B0E249FF", screens[0]);
 			Assert.Contains(Tile + "[18]/Answer \"5\"", screens[1]);
 			Assert.Contains(Tile + "[18]/DownLeft/Bg #3C3C3CFF", screens[1]);

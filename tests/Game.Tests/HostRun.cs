@@ -57,12 +57,20 @@ public class HostRun : IDisposable {
 	}
 
 	/// <summary>
-	/// The roots shown by the last `show`, bottom to top.
+	/// What each `show` printed, in order.
+	/// </summary>
+	public static string[] Screens(string output) {
+		return output.Split("\nend\n");
+	}
+
+	/// <summary>
+	/// The roots shown by the last `show` (or on one of the Screens), bottom to top.
 	/// </summary>
 	public static string[] Shown(string output) {
 		List<string> lines = output.Split('\n').ToList();
 		List<string> roots = new List<string>();
-		for (int i = lines.LastIndexOf("end") - 1; i >= 0 && lines[i] != "end" && (lines[i].StartsWith("  ") || !lines[i].Contains(' ')); i--) {
+		int end = lines.LastIndexOf("end") >= 0 ? lines.LastIndexOf("end") : lines.Count;
+		for (int i = end - 1; i >= 0 && lines[i] != "end" && (lines[i].StartsWith("  ") || !lines[i].Contains(' ')); i--) {
 			if (!lines[i].StartsWith("  ")) {
 				roots.Insert(0, lines[i]);
 			}

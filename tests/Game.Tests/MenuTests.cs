@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Xunit;
 
 // Job 2 (play from the main menu), 3 (packages), 4 (levels) and 11 (collection).
@@ -13,12 +14,7 @@ public class MenuTests {
 
 	// The roots of each `show` in the output, in order.
 	static string[][] Screens(string output) {
-		string[] parts = output.Split("\nend");
-		string[][] screens = new string[parts.Length - 1][];
-		for (int i = 0; i < screens.Length; i++) {
-			screens[i] = HostRun.Shown(parts[i].TrimStart('\n') + "\nend");
-		}
-		return screens;
+		return HostRun.Screens(output).Select(HostRun.Shown).ToArray();
 	}
 
 	[Fact]
@@ -46,8 +42,8 @@ public class MenuTests {
 			});
 			string output = game.Play("tap DailyRewardPopup/CloseButton; tap MainScene/PlayButton; tap " + Packages + "PackageItem[0]; show; tap " + Levels + "LevelItem[1]; "
 				+ HostRun.Solve("package1", 1) + "tap ClearPopup/CloseButton; show");
-			Assert.Contains(Levels + "LevelItem[2] [level_off] (locked)", output.Split("\nend")[0]);
-			string after = output.Split("\nend")[1];
+			Assert.Contains(Levels + "LevelItem[2] [level_off] (locked)", HostRun.Screens(output)[0]);
+			string after = HostRun.Screens(output)[1];
 			Assert.Equal("LevelScene", HostRun.Shown(output)[0]);
 			Assert.Contains(Levels + "LevelItem[1]/Cleared", after);
 			Assert.Contains(Levels + "LevelItem[2] [level_on] (tap)", after);
@@ -87,7 +83,7 @@ public class MenuTests {
 			});
 			string output = game.Play("tap DailyRewardPopup/CloseButton; tap MainScene/PlayButton; show; tap " + Packages + "PackageItem[0]; tap " + Levels + "LevelItem[29]; "
 				+ HostRun.Solve("package1", 29) + "tap ClearPopup/NextButton; tap RewardPopup/CloseButton; wait 5; show; tap CollectionGetPopup/GetButton; wait 3; show");
-			string[] shows = output.Split("\nend");
+			string[] shows = HostRun.Screens(output);
 			Assert.Contains(Packages + "PackageItem[1] (locked)", shows[0]);
 			Assert.Equal(new[] { "PackageScene", "CommonOverlay", "CollectionGetPopup" }, Screens(output)[1]);
 			Assert.Contains("CollectionGetPopup/ItemText \"Honeycomb\"", shows[1]);
@@ -113,7 +109,7 @@ public class MenuTests {
 			});
 			string gift = "CollectionScene/Contents/CollectionItem[0]/Gift";
 			string output = game.Play("tap DailyRewardPopup/CloseButton; show; tap CommonOverlay/MainSceneCollectionButton; show; tap " + gift + "; wait 2; show; tap CommonOverlay/BackButton; show");
-			string[] shows = output.Split("\nend");
+			string[] shows = HostRun.Screens(output);
 			Assert.Contains("CommonOverlay/MainSceneCollectionButton/New", shows[0]);
 			Assert.Contains("CollectionScene/Contents/CollectionItem/New", shows[1]);
 			Assert.Contains("CollectionScene/Contents/CollectionItem/Gift (tap)", shows[1]);
@@ -124,7 +120,7 @@ public class MenuTests {
 			Assert.DoesNotContain("MainSceneCollectionButton/New", shows[3]);
 
 			output = game.Play("tap DailyRewardPopup/CloseButton; tap MainScene/PlayButton; tap CommonOverlay/CollectionButton; show; tap " + gift + "; tap CommonOverlay/BackButton; show; tap CommonOverlay/BackButton; show");
-			shows = output.Split("\nend");
+			shows = HostRun.Screens(output);
 			Assert.Equal("CollectionScene", Screens(output)[0][0]);
 			Assert.DoesNotContain("CollectionItem/Gift", shows[0]);
 			Assert.DoesNotContain("CollectionItem/New", shows[0]);

@@ -18,15 +18,6 @@ public class PlayTests {
 		return game;
 	}
 
-	// What each `show` printed, in order.
-	static string[] Screens(string output) {
-		return output.Split("\nend\n");
-	}
-
-	static string[] Roots(string screen) {
-		return HostRun.Shown(screen + "\nend");
-	}
-
 	static string TakeBack(int tileIndex) {
 		return string.Format("drag {0}[{1}] PlayScene/HintButton; ", Tile, tileIndex);
 	}
@@ -38,7 +29,7 @@ public class PlayTests {
 	[Fact]
 	public void PlayingLevelOneToItsClearSavesItAndNextPlaysLevelTwo() {
 		using (HostRun game = new HostRun()) {
-			string[] screens = Screens(game.Play(Menu + HostRun.Solve("package1", 0) + "show; tap ClearPopup/NextButton; wait 1; show"));
+			string[] screens = HostRun.Screens(game.Play(Menu + HostRun.Solve("package1", 0) + "show; tap ClearPopup/NextButton; wait 1; show"));
 			Assert.Contains("ClearPopup/LevelText \"Level 1\"", screens[0]);
 			Assert.Contains("ClearPopup/NextButton (tap)", screens[0]);
 			Assert.Contains("BoardTile[33]/DownRight/Bg #B0E249FF", screens[0]);
@@ -65,7 +56,7 @@ public class PlayTests {
 	[Fact]
 	public void AWrongDieFailsItsLineAndTakingItBackClearsTheFailureButAFixedDieStays() {
 		using (HostRun game = After(4)) {
-			string[] screens = Screens(game.Play(Menu + HostRun.Drag(5, 17) + "wait 0.5; show; " + HostRun.Drag(3, 18) + "show; "
+			string[] screens = HostRun.Screens(game.Play(Menu + HostRun.Drag(5, 17) + "wait 0.5; show; " + HostRun.Drag(3, 18) + "show; "
 				+ TakeBack(17) + "wait 1.5; show; " + TakeBack(31) + HostRun.Drag(2, 31) + "show"));
 			Assert.Contains("BoardTile[17]/Down/Bg #E61D1DFF", screens[0]);
 			Assert.Contains("BoardTile[24]/Fg", screens[0]);
@@ -84,7 +75,7 @@ public class PlayTests {
 	[Fact]
 	public void AMirrorTileFillsItsGroupAndTakingOneBackEmptiesIt() {
 		using (HostRun game = After(7)) {
-			string[] screens = Screens(game.Play(Menu + HostRun.Drag(5, 24) + HostRun.Drag(1, 30) + HostRun.Drag(2, 44) + "show; " + TakeBack(37) + "show"));
+			string[] screens = HostRun.Screens(game.Play(Menu + HostRun.Drag(5, 24) + HostRun.Drag(1, 30) + HostRun.Drag(2, 44) + "show; " + TakeBack(37) + "show"));
 			Assert.Contains("BoardTile[37]/Dice [block_05]", screens[0]);
 			Assert.Contains("BoardTile[44]/Up/Bg #B0E249FF", screens[0]);
 			Assert.DoesNotContain("BoardTile[24]/Dice", screens[1]);
@@ -97,7 +88,7 @@ public class PlayTests {
 	[Fact]
 	public void AMysteryGroupOpensOnlyOnceTheGroupBeforeItIsClear() {
 		using (HostRun game = After(21)) {
-			string[] screens = Screens(game.Play(Menu + HostRun.Drag(3, 50) + HostRun.Drag(4, 30) + HostRun.Drag(1, 36) + HostRun.Drag(4, 37) + HostRun.Drag(2, 43)
+			string[] screens = HostRun.Screens(game.Play(Menu + HostRun.Drag(3, 50) + HostRun.Drag(4, 30) + HostRun.Drag(1, 36) + HostRun.Drag(4, 37) + HostRun.Drag(2, 43)
 				+ "show; " + TakeBack(30) + HostRun.Drag(5, 30) + HostRun.Drag(4, 16) + "wait 0.3; show; "
 				+ HostRun.Drag(4, 42) + HostRun.Drag(3, 49) + HostRun.Drag(3, 50) + HostRun.Drag(4, 16) + "show"));
 			Assert.DoesNotContain("BoardTile[50]/Dice", screens[0]);
@@ -114,7 +105,7 @@ public class PlayTests {
 	public void APaidHintCosts45CoinsStaysThroughReplayAndBelow45OpensTheStore() {
 		using (HostRun game = new HostRun()) {
 			game.SetPrefs(new Dictionary<string, object> { { "Wallet", "{\"coin\":{\"itemId\":\"coin\",\"count\":90}}" } });
-			string[] screens = Screens(game.Play("wait 1; tap PlayScene/HintButton; show; " + TakeBack(31) + "tap PlayScene/HintButton; tap PlayScene/HintButton; show; "
+			string[] screens = HostRun.Screens(game.Play("wait 1; tap PlayScene/HintButton; show; " + TakeBack(31) + "tap PlayScene/HintButton; tap PlayScene/HintButton; show; "
 				+ "tap StorePopup/CloseButton; tap NeedCoinsPopup/CloseButton; tap PlayScene/ReplayButton; wait 1; show", "PlayScene"));
 			Assert.Contains("BoardTile[31]/Hint/HintDice [block_hint05]", screens[0]);
 			Assert.Contains("CommonOverlay/CoinInfo/CoinText \"45\"", screens[0]);
@@ -122,7 +113,7 @@ public class PlayTests {
 			Assert.Contains("BoardTile[25]/Hint/HintDice [block_hint01]", screens[1]);
 			Assert.Equal(2, screens[1].Split("/HintDice").Length - 1);
 			Assert.Contains("CommonOverlay/CoinInfo/CoinText \"0\"", screens[1]);
-			Assert.Equal("StorePopup", Roots(screens[1])[^1]);
+			Assert.Equal("StorePopup", HostRun.Shown(screens[1])[^1]);
 			Assert.Equal(2, screens[2].Split("/HintDice").Length - 1);
 			Assert.True(Record(game, "record.packages.package1.levels.0.tileInfos.25").GetProperty("UsedHint").GetBoolean());
 		}
@@ -131,7 +122,7 @@ public class PlayTests {
 	[Fact]
 	public void TheFreeHintButtonComesFromGlobalLevel10AndHintsByVideoForFree() {
 		using (HostRun game = After(7)) {
-			string[] screens = Screens(game.Play(Menu + "show; " + HostRun.Solve("package1", 8) + "tap ClearPopup/NextButton; wait 1; show; tap PlayScene/FreeHintButton; show"));
+			string[] screens = HostRun.Screens(game.Play(Menu + "show; " + HostRun.Solve("package1", 8) + "tap ClearPopup/NextButton; wait 1; show; tap PlayScene/FreeHintButton; show"));
 			Assert.Contains("LevelText \"Level 9\"", screens[0]);
 			Assert.DoesNotContain("FreeHintButton", screens[0]);
 			Assert.Contains("LevelText \"Level 10\"", screens[1]);
@@ -144,14 +135,14 @@ public class PlayTests {
 	[Fact]
 	public void ReplayEmptiesTheBoardAndPauseClosesOrGoesToTheLevelsOrHome() {
 		using (HostRun game = new HostRun()) {
-			string[] screens = Screens(game.Play(Menu + HostRun.Drag(1, 25) + "tap PlayScene/ReplayButton; wait 1; show; tap CommonOverlay/PauseButton; tap PausePopup/CloseButton; show; "
+			string[] screens = HostRun.Screens(game.Play(Menu + HostRun.Drag(1, 25) + "tap PlayScene/ReplayButton; wait 1; show; tap CommonOverlay/PauseButton; tap PausePopup/CloseButton; show; "
 				+ "key escape; tap PausePopup/LevelButton; show; tap LevelScene/Scroll/Contents/LevelItem; wait 1; tap CommonOverlay/PauseButton; tap PausePopup/HomeButton; show"));
 			Assert.Contains("BoardTile[25]/BgTile", screens[0]);
 			Assert.DoesNotContain("/Dice", screens[0]);
-			Assert.Equal("PlayScene", Roots(screens[1])[0]);
+			Assert.Equal("PlayScene", HostRun.Shown(screens[1])[0]);
 			Assert.DoesNotContain("PausePopup", screens[1]);
-			Assert.Equal(new[] { "LevelScene", "CommonOverlay" }, Roots(screens[2]));
-			Assert.Equal("MainScene", Roots(screens[3])[0]);
+			Assert.Equal(new[] { "LevelScene", "CommonOverlay" }, HostRun.Shown(screens[2]));
+			Assert.Equal("MainScene", HostRun.Shown(screens[3])[0]);
 		}
 	}
 
@@ -159,13 +150,13 @@ public class PlayTests {
 	[Fact]
 	public void ARewardLevelPaysOnItsFirstClearOnlyAndThePackagesLastLevelClearsThePackage() {
 		using (HostRun game = After(28, "28")) {
-			string[] screens = Screens(game.Play(Menu + HostRun.Solve("package1", 29) + "tap ClearPopup/CloseButton; show; tap RewardPopup/GetButton; wait 3; show; "
+			string[] screens = HostRun.Screens(game.Play(Menu + HostRun.Solve("package1", 29) + "tap ClearPopup/CloseButton; show; tap RewardPopup/GetButton; wait 3; show; "
 				+ "tap LevelScene/Scroll/Contents/LevelItem[29]; wait 1; " + HostRun.Solve("package1", 29) + "tap ClearPopup/NextButton; wait 1; show"));
-			Assert.Equal("RewardPopup", Roots(screens[0])[^1]);
-			Assert.Equal(new[] { "LevelScene", "CommonOverlay" }, Roots(screens[1]));
+			Assert.Equal("RewardPopup", HostRun.Shown(screens[0])[^1]);
+			Assert.Equal(new[] { "LevelScene", "CommonOverlay" }, HostRun.Shown(screens[1]));
 			Assert.Contains("CommonOverlay/CoinInfo/CoinText \"170\"", screens[1]);
 			Assert.True(Record(game, "record.packages.package1").GetProperty("Cleared").GetBoolean());
-			Assert.Equal("PackageScene", Roots(screens[2])[0]);
+			Assert.Equal("PackageScene", HostRun.Shown(screens[2])[0]);
 			Assert.DoesNotContain("RewardPopup", screens[2]);
 			Assert.Contains("CommonOverlay/CoinInfo/CoinText \"170\"", screens[2]);
 		}
@@ -174,7 +165,7 @@ public class PlayTests {
 	[Fact]
 	public void IdleTimeHighlightsTheSmallestSumLineAndATappedSumHighlightsItsOwn() {
 		using (HostRun game = After(0)) {
-			string[] screens = Screens(game.Play(Menu + "wait 6.5; show; wait 3; tap " + Tile + "[35]/UpLeft; show"));
+			string[] screens = HostRun.Screens(game.Play(Menu + "wait 6.5; show; wait 3; tap " + Tile + "[35]/UpLeft; show"));
 			Assert.Contains(Tile + "[37]/Fg", screens[0]);
 			Assert.Contains(Tile + "[36]/Fg", screens[0]);
 			Assert.DoesNotContain(Tile + "[35]/Fg", screens[0]);

@@ -7,11 +7,6 @@ public class TutorialTests {
 	const string Message = "TutorialOverlay/MessageText";
 	const string Tile = "PlayScene/Board/BoardTile";
 
-	// The screens that each `show` printed, in order.
-	static string[] Screens(string output) {
-		return output.Split("\nend\n", StringSplitOptions.RemoveEmptyEntries);
-	}
-
 	// Opens package1's level at that index from the level list, its previous level cleared.
 	static string OpenLevel(HostRun game, int index) {
 		game.SetPrefs(new Dictionary<string, object> {
@@ -26,7 +21,7 @@ public class TutorialTests {
 	[Fact]
 	public void LevelOneShowsItsTutorialUntilABlockIsPlacedAndNotOnAReplay() {
 		using (HostRun game = new HostRun()) {
-			string[] screens = Screens(game.Play("tap DailyRewardPopup/CloseButton; tap MainScene/PlayButton; wait 2; show; "
+			string[] screens = HostRun.Screens(game.Play("tap DailyRewardPopup/CloseButton; tap MainScene/PlayButton; wait 2; show; "
 				+ HostRun.Drag(1, 25) + "show; tap PlayScene/ReplayButton; wait 2; show"));
 			Assert.Contains(Message + " \"Drag a block onto an empty tile.\"", screens[0]);
 			Assert.DoesNotContain("TutorialOverlay", screens[1]);
@@ -44,7 +39,7 @@ public class TutorialTests {
 			// The first failure comes while level 1's own tutorial shows, so it does not count.
 			string wrong = HostRun.Drag(5, 25) + "show; ";
 			string takeBack = "drag " + Tile + "[25] PlayScene/HintButton; ";
-			string[] screens = Screens(game.Play("tap DailyRewardPopup/CloseButton; tap MainScene/PlayButton; wait 2; "
+			string[] screens = HostRun.Screens(game.Play("tap DailyRewardPopup/CloseButton; tap MainScene/PlayButton; wait 2; "
 				+ wrong + takeBack + wrong + takeBack + "show; " + wrong));
 			Assert.Contains(Tile + "[33]/UpRight/Bg #E61D1DFF", screens[0]);
 			Assert.DoesNotContain("TutorialOverlay", screens[0]);
@@ -60,7 +55,7 @@ public class TutorialTests {
 	[Fact]
 	public void TheHintTutorialOfLevelFivePutsItsPaidHintOnTileTwoThree() {
 		using (HostRun game = new HostRun()) {
-			string[] screens = Screens(game.Play(OpenLevel(game, 4) + "show; tap PlayScene/HintButton; show"));
+			string[] screens = HostRun.Screens(game.Play(OpenLevel(game, 4) + "show; tap PlayScene/HintButton; show"));
 			Assert.Contains(Message + " \"Stuck? Tap the hint button.\"", screens[0]);
 			Assert.Contains(Tile + "[23]/Hint/HintDice [block_hint01]", screens[1]);
 			Assert.Equal(2, screens[1].Split("/Hint/HintDice").Length);
@@ -73,7 +68,7 @@ public class TutorialTests {
 	[Fact]
 	public void TheSumTutorialOfLevelFourEndsOnASumTapNotOnAPlacedBlock() {
 		using (HostRun game = new HostRun()) {
-			string[] screens = Screens(game.Play(OpenLevel(game, 3) + HostRun.Drag(4, 18) + "show; tap " + Tile + "[25]/UpLeft; show"));
+			string[] screens = HostRun.Screens(game.Play(OpenLevel(game, 3) + HostRun.Drag(4, 18) + "show; tap " + Tile + "[25]/UpLeft; show"));
 			Assert.Contains(Message + " \"Tap a sum to see the tiles it adds up.\"", screens[0]);
 			Assert.DoesNotContain("TutorialOverlay", screens[1]);
 			Assert.Equal(1, game.Prefs()["CoPlayTutorial_4"].GetInt32());
@@ -84,7 +79,7 @@ public class TutorialTests {
 	public void TheSeveralSumsTutorialOfLevelEightEndsWhenAllSumsOfATileAreComplete() {
 		using (HostRun game = new HostRun()) {
 			// Tile 40 adds up 7 with tile 32 and 7 with tile 39.
-			string[] screens = Screens(game.Play(OpenLevel(game, 7) + HostRun.Drag(2, 40) + HostRun.Drag(5, 32) + "show; "
+			string[] screens = HostRun.Screens(game.Play(OpenLevel(game, 7) + HostRun.Drag(2, 40) + HostRun.Drag(5, 32) + "show; "
 				+ HostRun.Drag(5, 39) + "show"));
 			Assert.Contains(Tile + "[40]/UpRight/Bg #B0E249FF", screens[0]);
 			Assert.Contains(Message + " \"A tile can hold several sums. Complete all of them.\"", screens[0]);
