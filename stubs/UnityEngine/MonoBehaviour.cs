@@ -103,11 +103,11 @@ namespace UnityEngine
 		internal bool awoken;
 		internal bool started;
 
-		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
 
 		// The most derived method of that name, private ones and base classes' too, as Unity finds messages.
 		internal static MethodInfo FindMethod(Type type, string name, bool withArgument) {
-			string key = type.FullName + "." + name + withArgument;
+			(Type, string, bool) key = (type, name, withArgument);
 			MethodInfo found;
 			if (methods.TryGetValue(key, out found)) {
 				return found;

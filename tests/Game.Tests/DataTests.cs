@@ -15,7 +15,7 @@ public class DataTests : IDisposable {
 	public DataTests() {
 		oldCwd = Directory.GetCurrentDirectory();
 		oldPrefs = Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH");
-		Directory.SetCurrentDirectory(RepoRoot());
+		Directory.SetCurrentDirectory(HostRun.RepoRoot);
 		UsePrefsFolder(NewTempFolder());
 	}
 
@@ -25,15 +25,6 @@ public class DataTests : IDisposable {
 		foreach (string folder in tempFolders) {
 			try { Directory.Delete(folder, true); } catch (IOException) { }
 		}
-	}
-
-	private static string RepoRoot() {
-		DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
-		while (dir != null && !File.Exists(Path.Combine(dir.FullName, "Game.csproj"))) {
-			dir = dir.Parent;
-		}
-		Assert.NotNull(dir);
-		return dir.FullName;
 	}
 
 	private string NewTempFolder() {

@@ -23,7 +23,7 @@ public class StartTests {
 			game.Env["APP_VERSION"] = "1.1.0";
 			string output = game.Play("show; tap UpdatePopup/CloseButton; show");
 			Assert.Contains("UpdatePopup/VersionText \"v1.1.0\"", output);
-			string[] first = HostRun.Shown(output.Substring(0, output.IndexOf("\nend") + 4));
+			string[] first = HostRun.Shown(HostRun.Screens(output)[0]);
 			Assert.Equal("UpdatePopup", first[first.Length - 1]);
 			Assert.DoesNotContain("DailyRewardPopup", first);
 			Assert.Equal("DailyRewardPopup", HostRun.Shown(output)[2]);
@@ -35,7 +35,7 @@ public class StartTests {
 	public void TheBackKeyOnTheMainMenuOpensTheQuitPopupAndKeepClosesIt() {
 		using (HostRun game = new HostRun()) {
 			string output = game.Play("tap DailyRewardPopup/CloseButton; key escape; show; tap QuitPopup/KeepButton; show");
-			Assert.Equal(new[] { "MainScene", "CommonOverlay", "QuitPopup" }, HostRun.Shown(output.Substring(0, output.IndexOf("\nend") + 4)));
+			Assert.Equal(new[] { "MainScene", "CommonOverlay", "QuitPopup" }, HostRun.Shown(HostRun.Screens(output)[0]));
 			Assert.Equal(new[] { "MainScene", "CommonOverlay" }, HostRun.Shown(output));
 		}
 	}
