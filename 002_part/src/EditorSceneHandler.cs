@@ -468,8 +468,8 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
             if (saveType == SAVE_TYPE.CURRENT)
             {
                 // CURRENT overwrites the level at CurrentLevelIndex, ADD inserts there and shifts
-                // later levels back, and NEW appends. Keys of the shifted levels are not
-                // renumbered here.
+                // later levels back, and NEW appends. DataContainer.Load renumbers the shifted
+                // levels and their keys.
                 levels[level.index] = level;
             }
             else if (saveType == SAVE_TYPE.ADD)

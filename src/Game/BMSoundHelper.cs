@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// What plays, printed as it is heard: the music that PlayBGM starts and the effects. There is no
-/// audio device; music is heard only while EnableBGM is on, effects while EnableSFX is on. Both
-/// switches are kept in PlayerPrefs.
+/// audio device; music is heard only while EnableBGM is on, effects while EnableSFX is on. Switching
+/// EnableBGM on makes the music that is playing heard again. Both switches are kept in PlayerPrefs.
 /// </summary>
 public static class BMSoundHelper {
 	static string bgm;
@@ -19,6 +19,9 @@ public static class BMSoundHelper {
 	public static bool EnableBGM {
 		get { return PlayerPrefs.GetInt("EnableBGM", 1) != 0; }
 		set {
+			if (value && !EnableBGM && bgm != null) {
+				Debug.Log("BGM " + bgm);
+			}
 			PlayerPrefs.SetInt("EnableBGM", value ? 1 : 0);
 			PlayerPrefs.Save();
 		}

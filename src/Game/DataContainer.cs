@@ -48,6 +48,7 @@ public static class DataContainer<T> where T : class {
 
 	/// <summary>
 	/// Each key names the object's place: "packages.<id>.levels.<index>.tileInfos.<tile index>".
+	/// A level's index is its place in its package, whatever the text holds.
 	/// </summary>
 	private static void SetKeys(global::Data.Root root) {
 		if (root.gameData != null) {
@@ -64,6 +65,7 @@ public static class DataContainer<T> where T : class {
 			}
 			for (int j = 0; j < package.levels.Length; j++) {
 				global::Data.Level level = package.levels[j];
+				level.index = j;
 				level.key = package.key + ".levels." + level.index;
 				if (level.tileInfos == null) {
 					continue;

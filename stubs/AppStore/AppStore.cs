@@ -27,6 +27,6 @@ public static class AppStore
 	}
 
 	public static void OpenPage(string appId, bool review) {
-		Application.OpenURL("market://details?id=" + (appId ?? Application.version) + (review ? "&review" : ""));
+		Application.OpenURL("market://details?id=" + (appId ?? Application.identifier) + (review ? "&review" : ""));
 	}
 }

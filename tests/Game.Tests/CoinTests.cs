@@ -118,8 +118,9 @@ public class CoinTests {
 			Assert.Equal(0, game.Prefs()["EnableSFX"].GetInt32());
 			Assert.Equal(0, game.Prefs()["CSH_NOTIFICATION"].GetInt32());
 			game.Env["GAME_EU"] = "1";
-			output = game.Play("tap DailyRewardPopup/CloseButton; tap CommonOverlay/SettingButton; show");
-			Assert.DoesNotContain("BGM main_bgm", output);
+			output = game.Play("tap DailyRewardPopup/CloseButton; tap CommonOverlay/SettingButton; show; tap SettingPopup/BgmButton");
+			Assert.DoesNotContain("BGM main_bgm", Part(output, 0));
+			Assert.Contains("BGM main_bgm", Part(output, 1));
 			Assert.Contains("SettingPopup/BgmButton [icon_bgm_off]", output);
 			Assert.Contains("SettingPopup/SfxButton [icon_sfx_off]", output);
 			Assert.DoesNotContain("SettingPopup/NotificationButton/Check", output);

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Text.Json;
 using Xunit;
 
-// Job 5 (play a level), 6 (take a die back), 7 (hints), 8 (replay and pause) and 9 (reward levels).
+// Job 5 (play a level), 6 (take a die back), 7 (hints), 8 (replay and pause), 9 (reward levels) and 10 (rating).
 public class PlayTests {
 	const string Menu = "tap DailyRewardPopup/CloseButton; tap MainScene/PlayButton; wait 1; ";
 	const string Tile = "PlayScene/Board/BoardTile";
@@ -172,6 +172,29 @@ public class PlayTests {
 			Assert.Contains(Tile + "[35]/Fg", screens[1]);
 			Assert.Contains(Tile + "[36]/Fg", screens[1]);
 			Assert.DoesNotContain(Tile + "[37]/Fg", screens[1]);
+		}
+	}
+
+	// Package2's level 5 is global level 36; its level 4 is cleared already, so no reward popup comes first.
+	static string NextIntoLevel36(HostRun game, string then) {
+		game.SetPrefs(new Dictionary<string, object> { { "everPlayed", 1 }, { "record.packages.package1", "{\"Opened\":true,\"Cleared\":true,\"ShownCollectAnimation\":true}" },
+			{ "record.packages.package2.levels.4", "{\"Opened\":true,\"Cleared\":true}" } });
+		return game.Play(Menu + "tap PackageScene/Scroll/Contents/PackageItem[1]; tap LevelScene/Scroll/Contents/LevelItem[4]; wait 1; "
+			+ HostRun.Solve("package2", 4) + "tap ClearPopup/NextButton; wait 1; show; " + then);
+	}
+
+	[Fact]
+	public void NextIntoGlobalLevel36AsksForARatingUntilThePlayerRates() {
+		using (HostRun game = new HostRun()) {
+			string output = NextIntoLevel36(game, "tap HavingFunPopup/LoveItButton; tap RateUsPopup/SureButton; show");
+			Assert.Equal("HavingFunPopup", HostRun.Shown(HostRun.Screens(output)[0])[^1]);
+			Assert.Contains("OpenURL: market://details?id=com.hexagon.sumpuzzle&review", output);
+			Assert.Equal(new[] { "PlayScene", "CommonOverlay" }, HostRun.Shown(output));
+			Assert.Equal(1, game.Prefs()["RatedUs"].GetInt32());
+			Assert.Equal(new[] { "PlayScene", "CommonOverlay" }, HostRun.Shown(NextIntoLevel36(game, "")));
+		}
+		using (HostRun game = new HostRun()) {
+			Assert.Equal("GiveUsFeedbackPopup", HostRun.Shown(NextIntoLevel36(game, "tap HavingFunPopup/NotReallyButton; show"))[^1]);
 		}
 	}
 }
