@@ -361,6 +361,7 @@ public class BoardTile : Tile {
 		} else if (sumStatus == SUM_STATUS.FAIL) {
 			if (sumObj != null) {
 				SetSumColor (sumObj, GetSumBgColor (SUM_BG_TYPE.FAIL), GetSumTextColor (SUM_BG_TYPE.FAIL), SUM_BG_TYPE.FAIL);
+				SetTileBG (list, false, dir);
 				SetFailCoroutine (dir, list, sumObj);
 
 				// The "FirstWrong" PlayerPrefs key makes this tutorial hook fire at most once per

@@ -42,9 +42,9 @@ public class CollectionSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
         BMSoundHelper.Play("pop_up", false, 1f);
 
         // The count is one more than the number of packs, which leaves one extra "coming soon"
-        // slot. With 6 packs this gives 7 items and 7/6+1 = 2 pages.
+        // slot. With 6 packs this gives 7 items and 2 pages; with 5 packs, 6 items and 1 page.
         totalItemCount = DataContainer<Data.Root>.Data.packages.Length + 1;
-        totalPage = totalItemCount / itemCountPerPage + 1;
+        totalPage = (totalItemCount + itemCountPerPage - 1) / itemCountPerPage;
 
         MakeCollectionItems();
         SetPageText();

@@ -233,7 +233,7 @@ public class CommonOverlayHandler : MonoBehaviour, IUIOverlay {
     private IEnumerator CoSpecialOfferTimer() {
         TimeSpan remainTime = CommonFunc.SpecialOfferSaleEndTime - DateTime.Now;
 
-        while (remainTime.Seconds > 0 || remainTime.Minutes > 0 || remainTime.Hours > 0) {
+        while (remainTime.Seconds > 0 || remainTime.Minutes > 0 || remainTime.Hours > 0 || remainTime.Days > 0) {
             remainTime = CommonFunc.SpecialOfferSaleEndTime - DateTime.Now;
             // Days are folded into hours, as in the popup timer.
             specialOfferTimeText.text = string.Format ("{0:D2}:{1:D2}:{2:D2}", remainTime.Hours + remainTime.Days * 24, remainTime.Minutes, remainTime.Seconds);

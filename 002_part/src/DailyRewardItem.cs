@@ -31,6 +31,7 @@ public class DailyRewardItem : BMRecycler {
 		// Init Daily Reward Coin
 		coinValue = GetCoinCount(day);
 		coinText.text = coinValue.ToString();
+		coinText.gameObject.SetActive(true);
 
 		// Init Today
 		if (today)

@@ -121,7 +121,7 @@ public class DailyRewardPopupHandler : MonoBehaviour, IPopupWnd
 
 	private void OnClickGet(tk2dUIItem item)
 	{
-		DWATTHelper.logEvent("DailyReward", "GetDouble");
+		DWATTHelper.logEvent("DailyReward", "Get");
 		BMSoundHelper.Play("daily_get", false);
 
 		// Disabling both buttons stops a second claim while the reward coroutine runs.
@@ -144,6 +144,7 @@ public class DailyRewardPopupHandler : MonoBehaviour, IPopupWnd
 
 	private void OnClickGetDouble(tk2dUIItem item)
 	{
+		DWATTHelper.logEvent("DailyReward", "GetDouble");
 		BMSoundHelper.Play("daily_get", false);
 
 		item.GetComponent<Collider>().enabled = false;

@@ -403,7 +403,7 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
                 editorTile.SetTileActive(false);
                 editorTile.MysteryGroupNumber = 0;
 
-                editorTile.SetTileColor(GetMysteryColor(0));
+                editorTile.SetTileColor(editorTile.GetTileActiveColor(false));
             }
             else
             {
@@ -456,8 +456,13 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 
         Level level = SaveLevel();
 
-        // levels stays null until OnClickLoad fills it or the first save creates it here. While it
-        // is null, New, Add and Delete do nothing.
+        // levels stays null until OnClickLoad fills it or the first save reads the package's text
+        // (or creates it here when there is none). While it is null, New, Add, Delete, Next and Prev
+        // do nothing.
+        if (levels == null && File.Exists(GetPackageFilePath()))
+        {
+            levels = new List<Level>(JsonReader.Deserialize<Level[]>(File.ReadAllText(GetPackageFilePath())));
+        }
         if (levels == null)
         {
             levels = new List<Level>();
@@ -465,18 +470,18 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
         }
         else
         {
-            if (saveType == SAVE_TYPE.CURRENT)
+            if (saveType == SAVE_TYPE.CURRENT && level.index < levels.Count)
             {
                 // CURRENT overwrites the level at CurrentLevelIndex, ADD inserts there and shifts
-                // later levels back, and NEW appends. DataContainer.Load renumbers the shifted
-                // levels and their keys.
+                // later levels back, and NEW (or CURRENT past the last level) appends.
+                // DataContainer.Load renumbers the shifted levels and their keys.
                 levels[level.index] = level;
             }
             else if (saveType == SAVE_TYPE.ADD)
             {
                 levels.Insert(level.index, level);
             }
-            else if (saveType == SAVE_TYPE.NEW)
+            else
             {
                 levels.Add(level);
             }
@@ -577,7 +582,7 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
     /// </summary>
     void NextLevel()
     {
-        if(levels.Count == 0)
+        if(levels == null || levels.Count == 0)
         {
             return;
         }
@@ -604,7 +609,7 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
     }
     void PrevLevel()
     {
-        if (levels.Count == 0)
+        if (levels == null || levels.Count == 0)
         {
             return;
         }
@@ -735,9 +740,13 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
         }
 
         // After a removal the index is clamped to the new last level. Deleting the only level
-        // resets the index to 0 and clears the board. The change is kept in memory until the next
-        // save.
-        levels.RemoveAt(CurrentLevelIndex);
+        // resets the index to 0 and clears the board. A new or added level not yet saved is only
+        // dropped. The change is kept in memory until the next save.
+        if (saveType == SAVE_TYPE.CURRENT)
+        {
+            levels.RemoveAt(CurrentLevelIndex);
+        }
+        saveType = SAVE_TYPE.CURRENT;
         if (CurrentLevelIndex > levels.Count - 1)
         {
             CurrentLevelIndex = levels.Count - 1;

@@ -125,8 +125,7 @@ public class EditorTile : Tile {
     
     /// <summary>
     /// A fixed dice number takes priority over the entered answer. If any tile in the line has
-    /// neither, the method returns early and leaves the colour as it was, so a green area stays
-    /// green until every tile is filled again.
+    /// neither, the area goes back to the default colour.
     /// </summary>
     private void CheckSums(List<EditorTile> list, int sumNumber, GameObject sumDir) {
         bool allSumChecked = true;
@@ -136,7 +135,7 @@ public class EditorTile : Tile {
             Debug.Log("dir name : " + sumDir.name + ", sum value : " + sumNumber + ", pt : " + list[i].PT);
             if (list[i].fixedDiceNumber == 0 && list[i].answer == 0) {
                 allSumChecked = false;
-                return;
+                break;
             }
             if (list[i].fixedDiceNumber != 0) {
                 total += list[i].fixedDiceNumber;

@@ -108,7 +108,7 @@ public class LevelSceneHandler : MonoBehaviour, IGameScene, IHandlerBase {
         if (lastOpenLevelIndex > 0) {
             // The scroll moves only when the last open level is past the fifth row. The value
             // (line - 3) / 11 assumes a fixed number of rows; e.g. line 7 gives about 0.36.
-            int line = (lastOpenLevelIndex + 1) / 4;
+            int line = lastOpenLevelIndex / 4;
             if (line > 4) {
                 this.scroll.Value = (line - 3) / 11f;
             } else {

@@ -75,6 +75,11 @@ public class PackageItem : BMRecycler {
                 this.silhouetteImage.spriteName = GetCollectionImageName(pack.id);
                 this.collectionImage.gameObject.SetActive(false);
                 this.collectionAnimator.Play("idle");
+                if (pack.id == "package5") {
+                    this.silhouetteImage.transform.localPosition = new Vector3(0f, -0.143f, -0.1f);
+                } else {
+                    this.silhouetteImage.transform.localPosition = new Vector3(0f, 0.153f, -0.1f);
+                }
             }
 
         } else {
@@ -86,6 +91,7 @@ public class PackageItem : BMRecycler {
             this.lockAnimator.gameObject.SetActive(true);
             this.lockAnimator.Play("idle");
             this.title.SetActive(false);
+            this.titleText.text = string.Empty;
             this.starInfo.SetActive(false);
             this.silhouetteImage.gameObject.SetActive(true);
             this.silhouetteImage.spriteName = GetCollectionImageName(pack.id);

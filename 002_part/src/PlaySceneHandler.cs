@@ -36,6 +36,7 @@ public class PlaySceneHandler : MonoBehaviour , IGameScene, IHandlerBase
 
 	private float elapsedHintTime;
 	private float elapsedSumTime;
+	private IEnumerator hintAnimationTimer;
 
 	private void Start()
 	{
@@ -89,7 +90,8 @@ public class PlaySceneHandler : MonoBehaviour , IGameScene, IHandlerBase
 		InitGame ();
 		Scene.ShowOverlay ("CommonOverlay", CommonOverlayHandler.OVERLAY_TYPE.PLAY);
 
-		StartCoroutine (CoHintAnimationTimer ());
+		hintAnimationTimer = CoHintAnimationTimer ();
+		StartCoroutine (hintAnimationTimer);
 
 		PlayerPrefs.SetInt ("everPlayed", 1);
 	}
@@ -111,8 +113,7 @@ public class PlaySceneHandler : MonoBehaviour , IGameScene, IHandlerBase
 		this.freeHintButton.SetActive (false);
 		this.replayButton.SetActive (false);
 		Scene.CloseOverlay ("CommonOverlay");
-		// StopCoroutine with a fresh enumerator does not match the one started in OnEnterScene.
-		StopCoroutine (CoHintAnimationTimer ());
+		StopCoroutine (hintAnimationTimer);
 	}
 
 	public void DoDataExchange()
@@ -521,7 +522,7 @@ public class PlaySceneHandler : MonoBehaviour , IGameScene, IHandlerBase
 		if (selectedBoardTile.dice.activeSelf)
 		{
 			// Mirror group members are undone along with the dragged tile; the dragged tile itself
-			// is also in that list, so it is undone twice.
+			// is also in that list, so it is undone there once.
 			selectedBoardTile.number = 0;
 			
 			if (selectedBoardTile.mirrorGroupNumber != 0)
@@ -532,8 +533,10 @@ public class PlaySceneHandler : MonoBehaviour , IGameScene, IHandlerBase
 					UndoPlaceBlock(sameGroups[i]);
 				}
 			}
-			
-			UndoPlaceBlock(selectedBoardTile);
+			else
+			{
+				UndoPlaceBlock(selectedBoardTile);
+			}
 			
 			selectedBoardTile.dice.transform.position = selectedDiceOriginPos;
 			selectedBoardTile.dice.SetActive(false);

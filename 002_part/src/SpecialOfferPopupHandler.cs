@@ -98,9 +98,9 @@ public class SpecialOfferPopupHandler : MonoBehaviour, IPopupWnd {
         // Days are added back as hours below, so 1 day 2 h 3 m 4 s shows "26:02:03".
         TimeSpan remainTime = CommonFunc.SpecialOfferSaleEndTime - DateTime.Now;
 
-        // The loop ends when hours, minutes and seconds are all zero or negative, so an end time
-        // already past closes the popup at once.
-        while (remainTime.Seconds > 0 || remainTime.Minutes > 0 || remainTime.Hours > 0) {
+        // The loop ends when days, hours, minutes and seconds are all zero or negative, so an end
+        // time already past closes the popup at once.
+        while (remainTime.Seconds > 0 || remainTime.Minutes > 0 || remainTime.Hours > 0 || remainTime.Days > 0) {
             remainTime = CommonFunc.SpecialOfferSaleEndTime - DateTime.Now;
             timeText.text = string.Format ("{0:D2}:{1:D2}:{2:D2} left", remainTime.Hours + remainTime.Days * 24, remainTime.Minutes, remainTime.Seconds);
             yield return new WaitForSeconds (1f);

@@ -65,9 +65,8 @@ public class StorePopupHandler : MonoBehaviour, IPopupWnd {
             }
                 
             StoreItem si = BMPool.GetItem<StoreItem> ("StoreItem", contents.transform);
-            // Position uses the source index i, not the row count, so a skipped item leaves a gap
-            // at its slot.
-            si.transform.localPosition = new Vector3 (0.0f, topPos - i * interval, -0.3f);
+            // Position uses the count of rows made so far, so a skipped item leaves no gap.
+            si.transform.localPosition = new Vector3 (0.0f, topPos - storeItems.Count * interval, -0.3f);
             si.InitStoreItem (allItems [i]);
             storeItems.Add (si);
         }

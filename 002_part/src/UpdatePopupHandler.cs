@@ -41,8 +41,9 @@ public class UpdatePopupHandler : MonoBehaviour, IPopupWnd {
     }
 
     private void SetUpdatePopupVersion () {
-        // Dots are removed so the version compares as an integer, e.g. "1.2.3" becomes 123.
-        string currentVersion = PriveLio.NativeInterface.GetBundleVersion ().Replace (".", string.Empty);
+        // Each part is padded to two digits and the dots removed, so the version compares as an
+        // integer, e.g. "1.2.3" becomes 10203 and "1.0.10" 10010.
+        string currentVersion = string.Concat (Array.ConvertAll (PriveLio.NativeInterface.GetBundleVersion ().Split ('.'), part => part.PadLeft (2, '0')));
         if (currentVersion != null && currentVersion != string.Empty) {
             int intCurrentVersion = Convert.ToInt32 (currentVersion);
             PlayerPrefs.SetInt ("SavedUpdatePopupVersion", intCurrentVersion);
@@ -50,11 +51,11 @@ public class UpdatePopupHandler : MonoBehaviour, IPopupWnd {
     }
 
     /// <summary>
-    /// True when the bundle version, as an integer without dots, is greater than the one last
+    /// True when the bundle version, as an integer of two-digit parts, is greater than the one last
     /// saved.
     /// </summary>
     public static bool IsAvailableUpdatePopup () {
-        string currentVersion = PriveLio.NativeInterface.GetBundleVersion ().Replace (".", string.Empty);
+        string currentVersion = string.Concat (Array.ConvertAll (PriveLio.NativeInterface.GetBundleVersion ().Split ('.'), part => part.PadLeft (2, '0')));
         
         // 초기 실행 플래그값은 savedVersion은 없어야 하고 lastPlayed도 없어야함 그래서 if 하나로 처리 가능
         if (!PlayerPrefs.HasKey ("lastPlayed") && !PlayerPrefs.HasKey ("SavedUpdatePopupVersion")) {

@@ -81,6 +81,10 @@ public class CoinTests {
 			Assert.Equal("SpecialOfferPopup", HostRun.Shown(output)[2]);
 			Assert.Contains("CommonOverlay/SpecialOfferButton (tap)", output);
 
+			// A day and two seconds left: the countdown goes on past the whole day.
+			game.SetPrefs(new Dictionary<string, object> { { "SpecialOfferEndTime", DateTime.Now.AddDays(1).AddSeconds(2).ToString("yyyyMMddHHmmss") } });
+			Assert.Contains("CommonOverlay/SpecialOfferButton (tap)", game.Play("tap DailyRewardPopup/CloseButton; wait 3000; show"));
+
 			game.SetPrefs(new Dictionary<string, object> { { "SpecialOfferEndTime", DateTime.Now.AddMinutes(-1).ToString("yyyyMMddHHmmss") } });
 			output = game.Play("tap DailyRewardPopup/CloseButton; show");
 			Assert.Equal(new[] { "MainScene", "CommonOverlay" }, HostRun.Shown(output));

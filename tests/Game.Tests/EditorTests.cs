@@ -9,17 +9,8 @@ using Xunit;
 // Job 19 (level editor: load, paint, answers, sums and their check colours, save and its refusals, switch, play), on a copy of Assets.
 public class EditorTests : IDisposable {
 	const string Tile = "EditorScene/BoardRoot/EditorTile";
-	readonly string work = Directory.CreateTempSubdirectory("game-editor-").FullName;
+	readonly string work = HostRun.CopyOfAssets();
 	readonly string shipped = File.ReadAllText(Path.Combine(HostRun.RepoRoot, "Assets", "Data", "text", "package1.txt"));
-
-	public EditorTests() {
-		string assets = Path.Combine(HostRun.RepoRoot, "Assets");
-		foreach (string file in Directory.GetFiles(assets, "*", SearchOption.AllDirectories)) {
-			string copy = Path.Combine(work, "Assets", Path.GetRelativePath(assets, file));
-			Directory.CreateDirectory(Path.GetDirectoryName(copy));
-			File.Copy(file, copy);
-		}
-	}
 
 	public void Dispose() {
 		Directory.Delete(work, true);
@@ -72,6 +63,17 @@ public class EditorTests : IDisposable {
 			string output = player.Play("tap DailyRewardPopup/CloseButton; tap MainScene/PlayButton; tap PackageScene/Scroll/Contents/PackageItem; "
 				+ "tap LevelScene/Scroll/Contents/LevelItem[3]; wait 2; show");
 			Assert.Contains("PlayScene/Board/BoardTile[10]/Up/Number \"1\"", output);
+		}
+	}
+
+	[Fact]
+	public void NextAndASaveBeforeAnyLoadKeepThePackagesOtherLevels() {
+		using (HostRun game = new HostRun()) {
+			Edit(game, "tap EditorScene/NextLevel; tap EditorScene/PrevLevel; over " + Tile + "[10] left; wheel " + Tile + "[10] -1; tap EditorScene/OnClickSave");
+			Level[] before = JsonReader.Deserialize<Level[]>(shipped);
+			Level[] after = SavedLevels();
+			Assert.Equal(before.Skip(1).Select(l => JsonWriter.Serialize(l)), after.Skip(1).Select(l => JsonWriter.Serialize(l)));
+			Assert.Equal(new[] { 10 }, after[0].tileInfos.Select(t => t.index));
 		}
 	}
 

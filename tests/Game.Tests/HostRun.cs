@@ -32,6 +32,20 @@ public class HostRun : IDisposable {
 	}
 
 	/// <summary>
+	/// A new temporary folder holding a copy of Assets, for a WorkFolder whose data a test changes.
+	/// </summary>
+	public static string CopyOfAssets() {
+		string work = Directory.CreateTempSubdirectory("game-assets-").FullName;
+		string assets = Path.Combine(RepoRoot, "Assets");
+		foreach (string file in Directory.GetFiles(assets, "*", SearchOption.AllDirectories)) {
+			string copy = Path.Combine(work, "Assets", Path.GetRelativePath(assets, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(copy));
+			File.Copy(file, copy);
+		}
+		return work;
+	}
+
+	/// <summary>
 	/// Starts the game (at the scene named, else the main menu), plays the commands and returns
 	/// everything the host printed.
 	/// </summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -76,7 +77,12 @@ public class MenuTests {
 
 	[Fact]
 	public void ClearingAPackagesLastLevelShowsTheCollectPopupOnceAndUnlocksTheNextPackage() {
-		using (HostRun game = new HostRun()) {
+		// A third package, locked: its card is one that showed package 1 before.
+		string work = HostRun.CopyOfAssets();
+		string text = Path.Combine(work, "Assets", "Data", "text");
+		File.WriteAllText(Path.Combine(text, "Data.Root.txt"), File.ReadAllText(Path.Combine(text, "Data.Root.txt")).Replace("}]", "},{\"id\":\"package3\",\"name\":\"Hive\"}]"));
+		File.Copy(Path.Combine(text, "package2.txt"), Path.Combine(text, "package3.txt"));
+		using (HostRun game = new HostRun { WorkFolder = work }) {
 			game.SetPrefs(new Dictionary<string, object> {
 				{ "everPlayed", 1 },
 				{ "record.packages.package1.levels.28", Record("{'Opened':true,'Cleared':true}") },
@@ -91,6 +97,7 @@ public class MenuTests {
 			Assert.Contains(Packages + "PackageItem/Collection {play}", shows[2]);
 			Assert.Contains(Packages + "PackageItem[1] (tap)", shows[2]);
 			Assert.Contains(Packages + "PackageItem[1]/Title/TitleText \"Beehive\"", shows[2]);
+			Assert.Contains(Packages + "PackageItem[2]/Collection {idle}", shows[2]);
 			Assert.Contains("\"Opened\":true", game.Prefs()["record.packages.package2"].GetString());
 			// Back on the packages with package 1 current again: no second collect popup.
 			output = game.Play("tap DailyRewardPopup/CloseButton; tap MainScene/PlayButton; tap " + Packages + "PackageItem[0]; tap CommonOverlay/BackButton; show");
@@ -98,6 +105,7 @@ public class MenuTests {
 			Assert.Contains(Packages + "PackageItem/CollectionImage [pack01_cha]", output);
 			Assert.Contains(Packages + "PackageItem[1] (tap)", output);
 		}
+		Directory.Delete(work, true);
 	}
 
 	[Fact]

@@ -18,7 +18,7 @@ public class StartTests {
 	[Fact]
 	public void ANewerVersionShowsTheUpdatePopupBeforeTheDailyReward() {
 		using (HostRun game = new HostRun()) {
-			game.Env["APP_VERSION"] = "1.0.0";
+			game.Env["APP_VERSION"] = "1.0.10";
 			Assert.DoesNotContain("UpdatePopup", game.Play("show"));
 			game.Env["APP_VERSION"] = "1.1.0";
 			string output = game.Play("show; tap UpdatePopup/CloseButton; show");
