@@ -461,7 +461,7 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
         // do nothing.
         if (levels == null && File.Exists(GetPackageFilePath()))
         {
-            levels = new List<Level>(JsonReader.Deserialize<Level[]>(File.ReadAllText(GetPackageFilePath())));
+            levels = ReadPackageLevels();
         }
         if (levels == null)
         {
@@ -562,12 +562,16 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
         }
         return string.Format("{0}{1}.txt", baseFolder, packageId);
     }
+    private List<Level> ReadPackageLevels()
+    {
+        return new List<Level>(JsonReader.Deserialize<Level[]>(File.ReadAllText(GetPackageFilePath())));
+    }
     /// <summary>
     /// Reads the package's levels from its text and shows the one at CurrentLevelIndex.
     /// </summary>
     public void OnClickLoad()
     {
-        levels = new List<Level>(JsonReader.Deserialize<Level[]>(File.ReadAllText(GetPackageFilePath())));
+        levels = ReadPackageLevels();
         LoadLevel();
     }
     public void LoadLevel()

@@ -41,13 +41,17 @@ public class UpdatePopupHandler : MonoBehaviour, IPopupWnd {
     }
 
     private void SetUpdatePopupVersion () {
-        // Each part is padded to two digits and the dots removed, so the version compares as an
-        // integer, e.g. "1.2.3" becomes 10203 and "1.0.10" 10010.
-        string currentVersion = string.Concat (Array.ConvertAll (PriveLio.NativeInterface.GetBundleVersion ().Split ('.'), part => part.PadLeft (2, '0')));
+        string currentVersion = GetComparableVersion ();
         if (currentVersion != null && currentVersion != string.Empty) {
             int intCurrentVersion = Convert.ToInt32 (currentVersion);
             PlayerPrefs.SetInt ("SavedUpdatePopupVersion", intCurrentVersion);
         }
+    }
+
+    // Each part is padded to two digits and the dots removed, so the version compares as an
+    // integer, e.g. "1.2.3" becomes 10203 and "1.0.10" 10010.
+    private static string GetComparableVersion () {
+        return string.Concat (Array.ConvertAll (PriveLio.NativeInterface.GetBundleVersion ().Split ('.'), part => part.PadLeft (2, '0')));
     }
 
     /// <summary>
@@ -55,7 +59,7 @@ public class UpdatePopupHandler : MonoBehaviour, IPopupWnd {
     /// saved.
     /// </summary>
     public static bool IsAvailableUpdatePopup () {
-        string currentVersion = string.Concat (Array.ConvertAll (PriveLio.NativeInterface.GetBundleVersion ().Split ('.'), part => part.PadLeft (2, '0')));
+        string currentVersion = GetComparableVersion ();
         
         // 초기 실행 플래그값은 savedVersion은 없어야 하고 lastPlayed도 없어야함 그래서 if 하나로 처리 가능
         if (!PlayerPrefs.HasKey ("lastPlayed") && !PlayerPrefs.HasKey ("SavedUpdatePopupVersion")) {
