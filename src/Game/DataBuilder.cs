@@ -13,12 +13,12 @@ public sealed class DataBuilder : TypeModel {
 		if (obj.GetType() != typeof(Data.GameData)) {
 			TypeModel.ThrowUnexpectedSubtype(typeof(Data.GameData), obj.GetType());
 		}
-		string tmp = obj.key;
+		string key = obj.key;
 		// A null key writes nothing. On read, an absent field leaves the member at whatever the
 		// object already holds.
-		if (tmp != null) {
+		if (key != null) {
 			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
-			ProtoBuf.ProtoWriter.WriteString(tmp, dest);
+			ProtoBuf.ProtoWriter.WriteString(key, dest);
 		}
 	}
 
@@ -34,9 +34,9 @@ public sealed class DataBuilder : TypeModel {
 					obj = new Data.GameData();
 					ProtoBuf.ProtoReader.NoteObject(obj, source);
 				}
-				string tmp = source.ReadString();
-				if (tmp != null) {
-					obj.key = tmp;
+				string key = source.ReadString();
+				if (key != null) {
+					obj.key = key;
 				}
 				break;
 			default:
@@ -62,22 +62,22 @@ public sealed class DataBuilder : TypeModel {
 		if (obj.GetType() != typeof(Data.Level)) {
 			TypeModel.ThrowUnexpectedSubtype(typeof(Data.Level), obj.GetType());
 		}
-		string tmp = obj.key;
-		if (tmp != null) {
+		string key = obj.key;
+		if (key != null) {
 			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
-			ProtoBuf.ProtoWriter.WriteString(tmp, dest);
+			ProtoBuf.ProtoWriter.WriteString(key, dest);
 		}
-		int tmp2 = obj.index;
+		int index = obj.index;
 		// Zero is never written, since it is the int default. A zero index and an absent one
 		// therefore read back the same way.
-		if (tmp2 != default(int)) {
+		if (index != default(int)) {
 			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, dest);
-			ProtoBuf.ProtoWriter.WriteInt32(tmp2, dest);
+			ProtoBuf.ProtoWriter.WriteInt32(index, dest);
 		}
-		Data.TileInfo[] arrTmp = obj.tileInfos;
-		if (arrTmp != null) {
-			for (int i = 0; i < arrTmp.Length; i++) {
-				Data.TileInfo item = arrTmp[i];
+		Data.TileInfo[] tileInfos = obj.tileInfos;
+		if (tileInfos != null) {
+			for (int i = 0; i < tileInfos.Length; i++) {
+				Data.TileInfo item = tileInfos[i];
 				// Null array entries are dropped. For example, [a, null, b] reads back as [a, b],
 				// so indices after a null shift down by one.
 				if (item != null) {
@@ -102,9 +102,9 @@ public sealed class DataBuilder : TypeModel {
 					obj = new Data.Level();
 					ProtoBuf.ProtoReader.NoteObject(obj, source);
 				}
-				string tmp = source.ReadString();
-				if (tmp != null) {
-					obj.key = tmp;
+				string key = source.ReadString();
+				if (key != null) {
+					obj.key = key;
 				}
 				break;
 			case 2:
@@ -112,8 +112,7 @@ public sealed class DataBuilder : TypeModel {
 					obj = new Data.Level();
 					ProtoBuf.ProtoReader.NoteObject(obj, source);
 				}
-				int tmp2 = source.ReadInt32();
-				obj.index = tmp2;
+				obj.index = source.ReadInt32();
 				break;
 			case 3:
 				if (obj == null) {
@@ -124,7 +123,6 @@ public sealed class DataBuilder : TypeModel {
 				// and newly read tiles are appended. For example, 2 existing tiles plus 3 read
 				// here gives an array of 5, with the new ones at indices 2 to 4.
 				Data.TileInfo[] old = obj.tileInfos;
-				Data.TileInfo[] old2;
 				System.Collections.Generic.List<Data.TileInfo> list = new System.Collections.Generic.List<Data.TileInfo>();
 				int num = source.FieldNumber;
 				// Consecutive tiles share field number 3, so one pass drains the whole run.
@@ -139,23 +137,18 @@ public sealed class DataBuilder : TypeModel {
 				}
 				while (source.TryReadFieldHeader(num));
 				int oldCount;
-				if ((old2 = old) == null) {
+				if (old == null) {
 					oldCount = 0;
 				}
 				else {
-					oldCount = old2.Length;
+					oldCount = old.Length;
 				}
-				num = oldCount;
-				Data.TileInfo[] arrTmp2 = new Data.TileInfo[oldCount + list.Count];
-				if (num != 0) {
-					old.CopyTo(arrTmp2, 0);
+				Data.TileInfo[] merged = new Data.TileInfo[oldCount + list.Count];
+				if (oldCount != 0) {
+					old.CopyTo(merged, 0);
 				}
-				list.CopyTo(arrTmp2, num);
-				Data.TileInfo[] arrTmp = null;
-				arrTmp = arrTmp2;
-				if (arrTmp != null) {
-					obj.tileInfos = arrTmp;
-				}
+				list.CopyTo(merged, oldCount);
+				obj.tileInfos = merged;
 				break;
 			default:
 				if (obj == null) {
@@ -176,25 +169,25 @@ public sealed class DataBuilder : TypeModel {
 		if (obj.GetType() != typeof(Data.Package)) {
 			TypeModel.ThrowUnexpectedSubtype(typeof(Data.Package), obj.GetType());
 		}
-		string tmp = obj.key;
-		if (tmp != null) {
+		string key = obj.key;
+		if (key != null) {
 			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
-			ProtoBuf.ProtoWriter.WriteString(tmp, dest);
+			ProtoBuf.ProtoWriter.WriteString(key, dest);
 		}
-		string tmp2 = obj.id;
-		if (tmp2 != null) {
+		string id = obj.id;
+		if (id != null) {
 			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, dest);
-			ProtoBuf.ProtoWriter.WriteString(tmp2, dest);
+			ProtoBuf.ProtoWriter.WriteString(id, dest);
 		}
-		string tmp3 = obj.name;
-		if (tmp3 != null) {
+		string name = obj.name;
+		if (name != null) {
 			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, dest);
-			ProtoBuf.ProtoWriter.WriteString(tmp3, dest);
+			ProtoBuf.ProtoWriter.WriteString(name, dest);
 		}
-		Data.Level[] arrTmp = obj.levels;
-		if (arrTmp != null) {
-			for (int i = 0; i < arrTmp.Length; i++) {
-				Data.Level item = arrTmp[i];
+		Data.Level[] levels = obj.levels;
+		if (levels != null) {
+			for (int i = 0; i < levels.Length; i++) {
+				Data.Level item = levels[i];
 				if (item != null) {
 					// Levels use field 10, not 4. Fields 4 to 9 carry nothing for Package, and the
 					// reader's case 10 must keep using the same number.
@@ -216,9 +209,9 @@ public sealed class DataBuilder : TypeModel {
 					obj = new Data.Package();
 					ProtoBuf.ProtoReader.NoteObject(obj, source);
 				}
-				string tmp = source.ReadString();
-				if (tmp != null) {
-					obj.key = tmp;
+				string key = source.ReadString();
+				if (key != null) {
+					obj.key = key;
 				}
 				break;
 			case 2:
@@ -226,9 +219,9 @@ public sealed class DataBuilder : TypeModel {
 					obj = new Data.Package();
 					ProtoBuf.ProtoReader.NoteObject(obj, source);
 				}
-				string tmp2 = source.ReadString();
-				if (tmp2 != null) {
-					obj.id = tmp2;
+				string id = source.ReadString();
+				if (id != null) {
+					obj.id = id;
 				}
 				break;
 			case 3:
@@ -236,9 +229,9 @@ public sealed class DataBuilder : TypeModel {
 					obj = new Data.Package();
 					ProtoBuf.ProtoReader.NoteObject(obj, source);
 				}
-				string tmp3 = source.ReadString();
-				if (tmp3 != null) {
-					obj.name = tmp3;
+				string name = source.ReadString();
+				if (name != null) {
+					obj.name = name;
 				}
 				break;
 			case 10:
@@ -247,7 +240,6 @@ public sealed class DataBuilder : TypeModel {
 					ProtoBuf.ProtoReader.NoteObject(obj, source);
 				}
 				Data.Level[] old = obj.levels;
-				Data.Level[] old2;
 				System.Collections.Generic.List<Data.Level> list = new System.Collections.Generic.List<Data.Level>();
 				int num = source.FieldNumber;
 				do {
@@ -257,23 +249,18 @@ public sealed class DataBuilder : TypeModel {
 				}
 				while (source.TryReadFieldHeader(num));
 				int oldCount;
-				if ((old2 = old) == null) {
+				if (old == null) {
 					oldCount = 0;
 				}
 				else {
-					oldCount = old2.Length;
+					oldCount = old.Length;
 				}
-				num = oldCount;
-				Data.Level[] arrTmp2 = new Data.Level[oldCount + list.Count];
-				if (num != 0) {
-					old.CopyTo(arrTmp2, 0);
+				Data.Level[] merged = new Data.Level[oldCount + list.Count];
+				if (oldCount != 0) {
+					old.CopyTo(merged, 0);
 				}
-				list.CopyTo(arrTmp2, num);
-				Data.Level[] arrTmp = null;
-				arrTmp = arrTmp2;
-				if (arrTmp != null) {
-					obj.levels = arrTmp;
-				}
+				list.CopyTo(merged, oldCount);
+				obj.levels = merged;
 				break;
 			default:
 				if (obj == null) {
@@ -294,17 +281,17 @@ public sealed class DataBuilder : TypeModel {
 		if (obj.GetType() != typeof(Data.Root)) {
 			TypeModel.ThrowUnexpectedSubtype(typeof(Data.Root), obj.GetType());
 		}
-		Data.GameData tmp4 = obj.gameData;
-		if (tmp4 != null) {
+		Data.GameData gameData = obj.gameData;
+		if (gameData != null) {
 			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
-			ProtoBuf.SubItemToken token3 = ProtoBuf.ProtoWriter.StartSubItem(tmp4, dest);
-			Write(tmp4, dest);
-			ProtoBuf.ProtoWriter.EndSubItem(token3, dest);
+			ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(gameData, dest);
+			Write(gameData, dest);
+			ProtoBuf.ProtoWriter.EndSubItem(token, dest);
 		}
-		Data.Package[] arrTmp3 = obj.packages;
-		if (arrTmp3 != null) {
-			for (int i = 0; i < arrTmp3.Length; i++) {
-				Data.Package item = arrTmp3[i];
+		Data.Package[] packages = obj.packages;
+		if (packages != null) {
+			for (int i = 0; i < packages.Length; i++) {
+				Data.Package item = packages[i];
 				if (item != null) {
 					ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, dest);
 					ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(item, dest);
@@ -327,13 +314,11 @@ public sealed class DataBuilder : TypeModel {
 				// The existing gameData is passed in, so fields read here overwrite into the same
 				// object instead of replacing it. If a second field 1 appears, it merges into the
 				// first.
-				Data.GameData tmp3 = obj.gameData;
 				ProtoBuf.SubItemToken token2 = ProtoBuf.ProtoReader.StartSubItem(source);
-				Data.GameData tmp4 = Read(tmp3, source);
+				Data.GameData gameData = Read(obj.gameData, source);
 				ProtoBuf.ProtoReader.EndSubItem(token2, source);
-				Data.GameData tmp = tmp4;
-				if (tmp != null) {
-					obj.gameData = tmp;
+				if (gameData != null) {
+					obj.gameData = gameData;
 				}
 				break;
 			case 2:
@@ -344,7 +329,6 @@ public sealed class DataBuilder : TypeModel {
 				// Same merge rule as for levels and tiles: packages already present are kept and
 				// newly read ones are appended after them.
 				Data.Package[] old = obj.packages;
-				Data.Package[] old2;
 				System.Collections.Generic.List<Data.Package> list = new System.Collections.Generic.List<Data.Package>();
 				int num = source.FieldNumber;
 				do {
@@ -354,23 +338,18 @@ public sealed class DataBuilder : TypeModel {
 				}
 				while (source.TryReadFieldHeader(num));
 				int oldCount;
-				if ((old2 = old) == null) {
+				if (old == null) {
 					oldCount = 0;
 				}
 				else {
-					oldCount = old2.Length;
+					oldCount = old.Length;
 				}
-				num = oldCount;
-				Data.Package[] arrTmp2 = new Data.Package[oldCount + list.Count];
-				if (num != 0) {
-					old.CopyTo(arrTmp2, 0);
+				Data.Package[] merged = new Data.Package[oldCount + list.Count];
+				if (oldCount != 0) {
+					old.CopyTo(merged, 0);
 				}
-				list.CopyTo(arrTmp2, num);
-				Data.Package[] arrTmp = null;
-				arrTmp = arrTmp2;
-				if (arrTmp != null) {
-					obj.packages = arrTmp;
-				}
+				list.CopyTo(merged, oldCount);
+				obj.packages = merged;
 				break;
 			default:
 				if (obj == null) {
@@ -391,42 +370,42 @@ public sealed class DataBuilder : TypeModel {
 		if (obj.GetType() != typeof(Data.SumArea)) {
 			TypeModel.ThrowUnexpectedSubtype(typeof(Data.SumArea), obj.GetType());
 		}
-		string tmp = obj.key;
-		if (tmp != null) {
+		string key = obj.key;
+		if (key != null) {
 			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
-			ProtoBuf.ProtoWriter.WriteString(tmp, dest);
+			ProtoBuf.ProtoWriter.WriteString(key, dest);
 		}
 		// All six directions are written only when non-zero, so a direction with value 0 is absent
 		// on the wire and keeps the object's existing value on read.
-		int tmp2 = obj.up;
-		if (tmp2 != default(int)) {
+		int up = obj.up;
+		if (up != default(int)) {
 			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, dest);
-			ProtoBuf.ProtoWriter.WriteInt32(tmp2, dest);
+			ProtoBuf.ProtoWriter.WriteInt32(up, dest);
 		}
-		int tmp3 = obj.upRight;
-		if (tmp3 != default(int)) {
+		int upRight = obj.upRight;
+		if (upRight != default(int)) {
 			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, dest);
-			ProtoBuf.ProtoWriter.WriteInt32(tmp3, dest);
+			ProtoBuf.ProtoWriter.WriteInt32(upRight, dest);
 		}
-		int tmp4 = obj.downRight;
-		if (tmp4 != default(int)) {
+		int downRight = obj.downRight;
+		if (downRight != default(int)) {
 			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.Variant, dest);
-			ProtoBuf.ProtoWriter.WriteInt32(tmp4, dest);
+			ProtoBuf.ProtoWriter.WriteInt32(downRight, dest);
 		}
-		int tmp5 = obj.down;
-		if (tmp5 != default(int)) {
+		int down = obj.down;
+		if (down != default(int)) {
 			ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Variant, dest);
-			ProtoBuf.ProtoWriter.WriteInt32(tmp5, dest);
+			ProtoBuf.ProtoWriter.WriteInt32(down, dest);
 		}
-		int tmp6 = obj.downLeft;
-		if (tmp6 != default(int)) {
+		int downLeft = obj.downLeft;
+		if (downLeft != default(int)) {
 			ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.Variant, dest);
-			ProtoBuf.ProtoWriter.WriteInt32(tmp6, dest);
+			ProtoBuf.ProtoWriter.WriteInt32(downLeft, dest);
 		}
-		int tmp7 = obj.upLeft;
-		if (tmp7 != default(int)) {
+		int upLeft = obj.upLeft;
+		if (upLeft != default(int)) {
 			ProtoBuf.ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.Variant, dest);
-			ProtoBuf.ProtoWriter.WriteInt32(tmp7, dest);
+			ProtoBuf.ProtoWriter.WriteInt32(upLeft, dest);
 		}
 	}
 
@@ -439,9 +418,9 @@ public sealed class DataBuilder : TypeModel {
 					obj = new Data.SumArea();
 					ProtoBuf.ProtoReader.NoteObject(obj, source);
 				}
-				string tmp = source.ReadString();
-				if (tmp != null) {
-					obj.key = tmp;
+				string key = source.ReadString();
+				if (key != null) {
+					obj.key = key;
 				}
 				break;
 			case 2:
@@ -449,48 +428,42 @@ public sealed class DataBuilder : TypeModel {
 					obj = new Data.SumArea();
 					ProtoBuf.ProtoReader.NoteObject(obj, source);
 				}
-				int tmp2 = source.ReadInt32();
-				obj.up = tmp2;
+				obj.up = source.ReadInt32();
 				break;
 			case 3:
 				if (obj == null) {
 					obj = new Data.SumArea();
 					ProtoBuf.ProtoReader.NoteObject(obj, source);
 				}
-				int tmp3 = source.ReadInt32();
-				obj.upRight = tmp3;
+				obj.upRight = source.ReadInt32();
 				break;
 			case 4:
 				if (obj == null) {
 					obj = new Data.SumArea();
 					ProtoBuf.ProtoReader.NoteObject(obj, source);
 				}
-				int tmp4 = source.ReadInt32();
-				obj.downRight = tmp4;
+				obj.downRight = source.ReadInt32();
 				break;
 			case 5:
 				if (obj == null) {
 					obj = new Data.SumArea();
 					ProtoBuf.ProtoReader.NoteObject(obj, source);
 				}
-				int tmp5 = source.ReadInt32();
-				obj.down = tmp5;
+				obj.down = source.ReadInt32();
 				break;
 			case 6:
 				if (obj == null) {
 					obj = new Data.SumArea();
 					ProtoBuf.ProtoReader.NoteObject(obj, source);
 				}
-				int tmp6 = source.ReadInt32();
-				obj.downLeft = tmp6;
+				obj.downLeft = source.ReadInt32();
 				break;
 			case 7:
 				if (obj == null) {
 					obj = new Data.SumArea();
 					ProtoBuf.ProtoReader.NoteObject(obj, source);
 				}
-				int tmp7 = source.ReadInt32();
-				obj.upLeft = tmp7;
+				obj.upLeft = source.ReadInt32();
 				break;
 			default:
 				if (obj == null) {
@@ -511,58 +484,58 @@ public sealed class DataBuilder : TypeModel {
 		if (obj.GetType() != typeof(Data.TileInfo)) {
 			TypeModel.ThrowUnexpectedSubtype(typeof(Data.TileInfo), obj.GetType());
 		}
-		string tmp = obj.key;
-		if (tmp != null) {
+		string key = obj.key;
+		if (key != null) {
 			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
-			ProtoBuf.ProtoWriter.WriteString(tmp, dest);
+			ProtoBuf.ProtoWriter.WriteString(key, dest);
 		}
-		int tmp2 = obj.index;
-		if (tmp2 != default(int)) {
+		int index = obj.index;
+		if (index != default(int)) {
 			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, dest);
-			ProtoBuf.ProtoWriter.WriteInt32(tmp2, dest);
+			ProtoBuf.ProtoWriter.WriteInt32(index, dest);
 		}
-		int tmp3 = obj.x;
-		if (tmp3 != default(int)) {
+		int x = obj.x;
+		if (x != default(int)) {
 			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, dest);
-			ProtoBuf.ProtoWriter.WriteInt32(tmp3, dest);
+			ProtoBuf.ProtoWriter.WriteInt32(x, dest);
 		}
-		int tmp4 = obj.y;
-		if (tmp4 != default(int)) {
+		int y = obj.y;
+		if (y != default(int)) {
 			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.Variant, dest);
-			ProtoBuf.ProtoWriter.WriteInt32(tmp4, dest);
+			ProtoBuf.ProtoWriter.WriteInt32(y, dest);
 		}
-		Data.SumArea tmp5 = obj.sumArea;
-		if (tmp5 != null) {
+		Data.SumArea sumArea = obj.sumArea;
+		if (sumArea != null) {
 			ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.String, dest);
-			ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(tmp5, dest);
-			Write(tmp5, dest);
+			ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(sumArea, dest);
+			Write(sumArea, dest);
 			ProtoBuf.ProtoWriter.EndSubItem(token, dest);
 		}
-		bool tmp6 = obj.isActive;
+		bool isActive = obj.isActive;
 		// Only true is written, so false and absent both decode as the default false.
-		if (tmp6) {
+		if (isActive) {
 			ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.Variant, dest);
-			ProtoBuf.ProtoWriter.WriteBoolean(tmp6, dest);
+			ProtoBuf.ProtoWriter.WriteBoolean(isActive, dest);
 		}
-		int tmp7 = obj.answer;
-		if (tmp7 != default(int)) {
+		int answer = obj.answer;
+		if (answer != default(int)) {
 			ProtoBuf.ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.Variant, dest);
-			ProtoBuf.ProtoWriter.WriteInt32(tmp7, dest);
+			ProtoBuf.ProtoWriter.WriteInt32(answer, dest);
 		}
-		int tmp8 = obj.fixedDice;
-		if (tmp8 != default(int)) {
+		int fixedDice = obj.fixedDice;
+		if (fixedDice != default(int)) {
 			ProtoBuf.ProtoWriter.WriteFieldHeader(8, ProtoBuf.WireType.Variant, dest);
-			ProtoBuf.ProtoWriter.WriteInt32(tmp8, dest);
+			ProtoBuf.ProtoWriter.WriteInt32(fixedDice, dest);
 		}
-		int tmp9 = obj.mirrorGroup;
-		if (tmp9 != default(int)) {
+		int mirrorGroup = obj.mirrorGroup;
+		if (mirrorGroup != default(int)) {
 			ProtoBuf.ProtoWriter.WriteFieldHeader(9, ProtoBuf.WireType.Variant, dest);
-			ProtoBuf.ProtoWriter.WriteInt32(tmp9, dest);
+			ProtoBuf.ProtoWriter.WriteInt32(mirrorGroup, dest);
 		}
-		int tmp10 = obj.mysteryGroup;
-		if (tmp10 != default(int)) {
+		int mysteryGroup = obj.mysteryGroup;
+		if (mysteryGroup != default(int)) {
 			ProtoBuf.ProtoWriter.WriteFieldHeader(10, ProtoBuf.WireType.Variant, dest);
-			ProtoBuf.ProtoWriter.WriteInt32(tmp10, dest);
+			ProtoBuf.ProtoWriter.WriteInt32(mysteryGroup, dest);
 		}
 	}
 
@@ -575,9 +548,9 @@ public sealed class DataBuilder : TypeModel {
 					obj = new Data.TileInfo();
 					ProtoBuf.ProtoReader.NoteObject(obj, source);
 				}
-				string tmp = source.ReadString();
-				if (tmp != null) {
-					obj.key = tmp;
+				string key = source.ReadString();
+				if (key != null) {
+					obj.key = key;
 				}
 				break;
 			case 2:
@@ -585,24 +558,21 @@ public sealed class DataBuilder : TypeModel {
 					obj = new Data.TileInfo();
 					ProtoBuf.ProtoReader.NoteObject(obj, source);
 				}
-				int tmp2 = source.ReadInt32();
-				obj.index = tmp2;
+				obj.index = source.ReadInt32();
 				break;
 			case 3:
 				if (obj == null) {
 					obj = new Data.TileInfo();
 					ProtoBuf.ProtoReader.NoteObject(obj, source);
 				}
-				int tmp3 = source.ReadInt32();
-				obj.x = tmp3;
+				obj.x = source.ReadInt32();
 				break;
 			case 4:
 				if (obj == null) {
 					obj = new Data.TileInfo();
 					ProtoBuf.ProtoReader.NoteObject(obj, source);
 				}
-				int tmp4 = source.ReadInt32();
-				obj.y = tmp4;
+				obj.y = source.ReadInt32();
 				break;
 			case 5:
 				if (obj == null) {
@@ -611,13 +581,11 @@ public sealed class DataBuilder : TypeModel {
 				}
 				// The current sumArea is passed to Read so repeated field 5 data merges into one
 				// object. A sumArea is created only when it is absent.
-				Data.SumArea tmp5 = obj.sumArea;
-				ProtoBuf.SubItemToken token2 = ProtoBuf.ProtoReader.StartSubItem(source);
-				Data.SumArea tmp7 = Read(tmp5, source);
-				ProtoBuf.ProtoReader.EndSubItem(token2, source);
-				Data.SumArea tmp6 = tmp7;
-				if (tmp6 != null) {
-					obj.sumArea = tmp6;
+				ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(source);
+				Data.SumArea sumArea = Read(obj.sumArea, source);
+				ProtoBuf.ProtoReader.EndSubItem(token, source);
+				if (sumArea != null) {
+					obj.sumArea = sumArea;
 				}
 				break;
 			case 6:
@@ -625,40 +593,35 @@ public sealed class DataBuilder : TypeModel {
 					obj = new Data.TileInfo();
 					ProtoBuf.ProtoReader.NoteObject(obj, source);
 				}
-				bool tmp8 = source.ReadBoolean();
-				obj.isActive = tmp8;
+				obj.isActive = source.ReadBoolean();
 				break;
 			case 7:
 				if (obj == null) {
 					obj = new Data.TileInfo();
 					ProtoBuf.ProtoReader.NoteObject(obj, source);
 				}
-				int tmp9 = source.ReadInt32();
-				obj.answer = tmp9;
+				obj.answer = source.ReadInt32();
 				break;
 			case 8:
 				if (obj == null) {
 					obj = new Data.TileInfo();
 					ProtoBuf.ProtoReader.NoteObject(obj, source);
 				}
-				int tmp10 = source.ReadInt32();
-				obj.fixedDice = tmp10;
+				obj.fixedDice = source.ReadInt32();
 				break;
 			case 9:
 				if (obj == null) {
 					obj = new Data.TileInfo();
 					ProtoBuf.ProtoReader.NoteObject(obj, source);
 				}
-				int tmp11 = source.ReadInt32();
-				obj.mirrorGroup = tmp11;
+				obj.mirrorGroup = source.ReadInt32();
 				break;
 			case 10:
 				if (obj == null) {
 					obj = new Data.TileInfo();
 					ProtoBuf.ProtoReader.NoteObject(obj, source);
 				}
-				int tmp12 = source.ReadInt32();
-				obj.mysteryGroup = tmp12;
+				obj.mysteryGroup = source.ReadInt32();
 				break;
 			default:
 				if (obj == null) {
