@@ -136,10 +136,9 @@ public class BoardTile : Tile {
 	/// </summary>
 	public bool CanPlaceBlock {
 		get {
-			bool b = true;
-			bool hasDice = !hintDice.activeSelf && !fixedDice.activeSelf;
-			bool hasMystery = (MysteryGroupNumber == 0 || mysteryOpened == b) ? true : false;
-			return hasDice && hasMystery;
+			bool noPresetDice = !hintDice.activeSelf && !fixedDice.activeSelf;
+			bool isMysteryOpen = MysteryGroupNumber == 0 || mysteryOpened;
+			return noPresetDice && isMysteryOpen;
 		}
 	}
 
@@ -148,8 +147,7 @@ public class BoardTile : Tile {
 	/// </summary>
 	public bool CanUseHint {
 		get {
-			bool b =  !dice.activeSelf && !hintDice.activeSelf && !fixedDice.activeSelf && (MysteryGroupNumber == 0 || mysteryOpened == true) && !mirror.activeSelf;	
-			return b;
+			return !dice.activeSelf && !hintDice.activeSelf && !fixedDice.activeSelf && (MysteryGroupNumber == 0 || mysteryOpened) && !mirror.activeSelf;
 		}
 	}
 
@@ -175,7 +173,6 @@ public class BoardTile : Tile {
 	/// to NONE first. A target of 0 or less leaves that direction unused.
 	/// </summary>
 	public void InitSumArea(SumArea sumArea) {
-		Color color = Color.white;
 		//SumArea 초기 세팅
 		if(sumArea.up > 0) {
 			SumUpNumber = sumArea.up;
@@ -276,7 +273,7 @@ public class BoardTile : Tile {
 	}
 	
 	/// <summary>
-	/// Raises the changed sum tile event. 해당 sumtile가 있을 때만 call 한다.
+	/// Handles the changed sum tile event. 해당 sumtile가 있을 때만 call 한다.
 	/// </summary>
 	public void OnChangedSumTile(BoardTile bt) {
 		Debugger.Assert(bt != null, "BoardTile.OnChangedSumTile bt == null");
@@ -442,14 +439,13 @@ public class BoardTile : Tile {
 	/// target 10, tiles 4, 6 and an empty tile give FAIL; tiles 4, 5 and an empty tile give EMPTY.
 	/// </summary>
 	private SUM_STATUS CheckSums(List<BoardTile> list, int sumNumber, GameObject sumDir, BoardTile bt) {
-		// This flag ends up true only when no tile in the list has both FixedDiceNumber and number
-		// at 0, so it means "line fully filled".
-		bool isEmpty = true;
+		// True only when no tile in the list has both FixedDiceNumber and number at 0.
+		bool isFilled = true;
 		int sum = 0;
 		
 		for(int i =0; i < list.Count; i++) {
 			if(list[i].FixedDiceNumber == 0 && list[i].number == 0) {
-				isEmpty = false;
+				isFilled = false;
 			} else if(list[i].FixedDiceNumber != 0){
 				sum += list[i].FixedDiceNumber;
 			} else {
@@ -458,7 +454,7 @@ public class BoardTile : Tile {
 		}
 		
 		//각 방향에 주사위가 모두 놓여 있을 때만 완료/실패 판단. 
-		if (isEmpty) {
+		if (isFilled) {
 			if (sum == sumNumber) {
 				return SUM_STATUS.COMPLETE;
 			} else {
@@ -667,7 +663,6 @@ public class BoardTile : Tile {
 	/// </summary>
 	public int GetTileInfoIndex(int tileIndex) {
 		TileInfo[] tileInfos = DataContainer<Root>.Data.currentLevel.tileInfos;
-		int idx = 0;
 		int tileInfoIdx = 0;
 		// Matches on this.Index and returns 0 when no entry matches.
 		for (int i = 0; i < tileInfos.Length; i++) {
@@ -994,14 +989,14 @@ public class BoardTile : Tile {
 	#endregion
 
 	public void SetBlockShadow(bool isActive, int num) {
-		blockShadow.GetComponent<tk2dSprite>().spriteName = "block_0" + num.ToString();;
+		blockShadow.GetComponent<tk2dSprite>().spriteName = "block_0" + num.ToString();
 		blockShadow.SetActive(isActive);
 	}
 
 	//Tween Animation
 
 	/// <summary>
-	/// Fades the in tile.
+	/// Fades the tile in.
 	/// </summary>
 	public void FadeInTile(float time = 0.3f) {
 		FadeInBgTile(time);
@@ -1130,9 +1125,9 @@ public class BoardTile : Tile {
 	/// The tween ID is the instance ID that StopAnimationSumList passes to HOTween.Kill.
 	/// </summary>
 	private void AnimationSumList(bool isLoop) {
-		int k = 3;
+		int loops = 3;
 		if(isLoop)
-			k = -1;// infinite
+			loops = -1;// infinite
 		tk2dSprite tkSprite = blockFg.GetComponent<tk2dSprite> ();
 		tkSprite.color = new Color (255f / 255f, 206f / 255f, 144f / 255f, 120f / 255f);
 		Color color = new Color (255f / 255f, 206f / 255f, 144f / 255f, 0f / 255f);
@@ -1140,7 +1135,7 @@ public class BoardTile : Tile {
 			Prop ("color", color).
 				IntId (transform.gameObject.transform.GetInstanceID ()).
 				Ease (EaseType.EaseInCubic).
-				Loops (k, LoopType.Yoyo).
+				Loops (loops, LoopType.Yoyo).
 				OnComplete (() => {
 					SetBlockForegroundInit ();
 				});

@@ -245,8 +245,6 @@ public class Board : MonoBehaviour {
 	/// ignored, and null means no tile is close enough.
 	/// </summary>
 	public BoardTile GetTileByPos(Vector3 pos) {
-		BoardTile tile = null;
-
 		for(int i = 0 ; i < tiles.Count; i++) {
 			Vector3 myPos = new Vector3(pos.x, pos.y, 0);
 			Vector3 tilePos = new Vector3(tiles[i].transform.position.x, tiles[i].transform.position.y, 0);
@@ -254,11 +252,11 @@ public class Board : MonoBehaviour {
 			float distance = Vector3.Distance(myPos, tilePos);
 
 			if(distance <= 0.8f) {
-				return tile = tiles[i];
+				return tiles[i];
 			}
 		}
 
-		return tile;
+		return null;
 	}
 
 	/// <summary>

@@ -254,8 +254,6 @@ public class PlaySceneHandler : MonoBehaviour , IGameScene, IHandlerBase
 	{
 		Vector3 pos = cam.ScreenToWorldPoint (Input.mousePosition);
 		
-		Bounds bounds = Scene.GetBound (this.selectedBlock.gameObject);
-		
 		// Lifts the block about 1.732 world units above the finger so it stays visible; z moves 10
 		// units toward the camera to draw over the board.
 		float offsetY = 1.732f;
@@ -398,11 +396,11 @@ public class PlaySceneHandler : MonoBehaviour , IGameScene, IHandlerBase
 			int currentPackIndex = DataContainer<Data.Root>.Data.GetPackageIndex(DataContainer<Data.Root>.Data.currentPackage);
 			// True when the level was not yet cleared; read before SaveClearData sets the flag, so
 			// the reward is granted only on the first clear.
-			bool isAlreadyExist = DataContainer<Data.Root>.Data.currentLevel.record.Cleared? false : true;
+			bool isFirstClear = !DataContainer<Data.Root>.Data.currentLevel.record.Cleared;
 			
 			SaveClearData();
 			
-			if(CommonFunc.IsRewardLevel(currentPackIndex, currentLevelIndex) && isAlreadyExist)
+			if(CommonFunc.IsRewardLevel(currentPackIndex, currentLevelIndex) && isFirstClear)
 			{
 				// If no entry matches, FirstOrDefault returns the default element; the coin read
 				// relies on IsRewardLevel and the table agreeing.
@@ -624,8 +622,6 @@ public class PlaySceneHandler : MonoBehaviour , IGameScene, IHandlerBase
 	{
 		Vector3 pos = Scene.SceneCamera.ScreenToWorldPoint(Input.mousePosition);
 
-		Bounds bounds = Scene.GetBound(this.selectedBoardTile.dice.gameObject);
-
 		Vector3 newPos = new Vector3(pos.x, pos.y, selectedDiceOriginPos.z - 1f);
 		return newPos;
 	}
@@ -722,8 +718,6 @@ public class PlaySceneHandler : MonoBehaviour , IGameScene, IHandlerBase
 		int packageIndex = DataContainer<Data.Root>.Data.GetPackageIndex(DataContainer<Data.Root>.Data.currentPackage);
 		int levelIndex = DataContainer<Data.Root>.Data.currentLevel.index;
 		
-		int result = 0;
-		
 		int packageSum = 0;
 		for (int i = 0; i < DataContainer<Data.Root>.Data.packages.Length; i++)
 		{
@@ -734,9 +728,7 @@ public class PlaySceneHandler : MonoBehaviour , IGameScene, IHandlerBase
 			packageSum += DataContainer<Data.Root>.Data.packages[i].levels.Length;
 		}
 		
-		result = packageSum + levelIndex + 1;
-		
-		return result;
+		return packageSum + levelIndex + 1;
 	}
 
 	private void RateCallback(object result)
