@@ -244,67 +244,67 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
     public void SearchEditorTile(EditorTile editorTile, Data.DIRECTION dir, ref List<EditorTile> lists)
     {
         lists.Add(editorTile);
-        EditorTile et = null;
+        EditorTile nextTile = null;
         switch (dir)
         {
             case Data.DIRECTION.DOWN:
-                et = GetTile(editorTile.PT.x, editorTile.PT.y + 1, editorTile.MysteryGroupNumber);
+                nextTile = GetTile(editorTile.PT.x, editorTile.PT.y + 1, editorTile.MysteryGroupNumber);
                 break;
             case Data.DIRECTION.DOWN_LEFT:
                 // Columns are offset, so the row of a diagonal neighbour depends on the parity of
                 // x. From an even column the lower diagonal is one row down, from an odd column it
-                // is the same row. Here DOWNLEFT moves to x + 1, which matches the mirrored
+                // is the same row. Here DOWN_LEFT moves to x + 1, which matches the mirrored
                 // placement used on this board.
                 if (editorTile.PT.x % 2 == 0)
                 {
-                    et = GetTile(editorTile.PT.x + 1, editorTile.PT.y + 1, editorTile.MysteryGroupNumber);
+                    nextTile = GetTile(editorTile.PT.x + 1, editorTile.PT.y + 1, editorTile.MysteryGroupNumber);
                 }
                 else
                 {
-                    et = GetTile(editorTile.PT.x + 1, editorTile.PT.y, editorTile.MysteryGroupNumber);
+                    nextTile = GetTile(editorTile.PT.x + 1, editorTile.PT.y, editorTile.MysteryGroupNumber);
                 }
                 break;
             case Data.DIRECTION.DOWN_RIGHT:
                 if (editorTile.PT.x % 2 == 0)
                 {
-                    et = GetTile(editorTile.PT.x - 1, editorTile.PT.y + 1, editorTile.MysteryGroupNumber);
+                    nextTile = GetTile(editorTile.PT.x - 1, editorTile.PT.y + 1, editorTile.MysteryGroupNumber);
                 }
                 else
                 {
-                    et = GetTile(editorTile.PT.x - 1, editorTile.PT.y, editorTile.MysteryGroupNumber);
+                    nextTile = GetTile(editorTile.PT.x - 1, editorTile.PT.y, editorTile.MysteryGroupNumber);
                 }
                 break;
             case Data.DIRECTION.UP:
-                et = GetTile(editorTile.PT.x, editorTile.PT.y - 1, editorTile.MysteryGroupNumber);
+                nextTile = GetTile(editorTile.PT.x, editorTile.PT.y - 1, editorTile.MysteryGroupNumber);
                 break;
             case Data.DIRECTION.UP_LEFT:
                 // The upper diagonals follow the same parity rule in reverse: the same row from an
                 // even column, one row up from an odd one.
                 if (editorTile.PT.x % 2 == 0)
                 {
-                    et = GetTile(editorTile.PT.x + 1, editorTile.PT.y, editorTile.MysteryGroupNumber);
+                    nextTile = GetTile(editorTile.PT.x + 1, editorTile.PT.y, editorTile.MysteryGroupNumber);
                 }
                 else
                 {
-                    et = GetTile(editorTile.PT.x + 1, editorTile.PT.y - 1, editorTile.MysteryGroupNumber);
+                    nextTile = GetTile(editorTile.PT.x + 1, editorTile.PT.y - 1, editorTile.MysteryGroupNumber);
                 }
                 break;
             case Data.DIRECTION.UP_RIGHT:
                 if (editorTile.PT.x % 2 == 0)
                 {
-                    et = GetTile(editorTile.PT.x - 1, editorTile.PT.y, editorTile.MysteryGroupNumber);
+                    nextTile = GetTile(editorTile.PT.x - 1, editorTile.PT.y, editorTile.MysteryGroupNumber);
                 }
                 else
                 {
-                    et = GetTile(editorTile.PT.x - 1, editorTile.PT.y - 1, editorTile.MysteryGroupNumber);
+                    nextTile = GetTile(editorTile.PT.x - 1, editorTile.PT.y - 1, editorTile.MysteryGroupNumber);
                 }
                 break;
         }
-        if (et == null)
+        if (nextTile == null)
         {
             return;
         }
-        SearchEditorTile(et, dir, ref lists);
+        SearchEditorTile(nextTile, dir, ref lists);
     }
     /// <summary>
     /// Columns are 1.616 * 0.73 apart plus a 0.02 gap, and rows are 1.616 * 0.866 apart plus 0.02.
@@ -329,7 +329,6 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
     {
         float boardWidth = 7.1980805f;
         float boardHeight = 11.355648f;
-        float meterWidth = 1.85f;
         // This centres the grid on boardRoot's parent by moving it back by half of the fixed board
         // width and height.
         boardRoot.localPosition = new Vector3(-(boardWidth / 2), -(boardHeight / 2), 0);
@@ -541,7 +540,7 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
                 }
                 else
                 {
-                    tileInfo.answer = Convert.ToInt32(tiles[i].Answer);
+                    tileInfo.answer = tiles[i].Answer;
                 }
 
                 tileInfo.mysteryGroup = tiles[i].MysteryGroupNumber;
@@ -906,7 +905,7 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 
     /// <summary>
     /// A mirror group may be empty or hold two or more tiles, but never exactly one. Groups are
-    /// assumed to run from 1 to 5, so any other number throws KeyNotFoundException.
+    /// assumed to run from 1 to 5, so any other non-zero number throws KeyNotFoundException.
     /// </summary>
     private bool CheckMirrorGroup()
     {
@@ -1053,8 +1052,7 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 
     private bool CompareSameTileInfo(TileInfo tInfo1, TileInfo tInfo2)
     {
-        bool b1 = tInfo1.index == tInfo2.index;
-        return b1;
+        return tInfo1.index == tInfo2.index;
     }
     private bool CompareSameLevel(TileInfo[] tInfo1, TileInfo[] tInfo2)
     {
@@ -1080,14 +1078,7 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
     }
     private bool CompareSameValue(int value1, int value2)
     {
-        if (value1 == value2)
-        {
-            return true;
-        }
-        else
-        {
-            return false;
-        }
+        return value1 == value2;
     }
 
     private void AutoCaptureScreenPerPackage()
@@ -1097,7 +1088,7 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 
     /// <summary>
     /// One frame is yielded after each capture so the screenshot is taken before the next level is
-    /// drawn. NextLevel stops at the last level, so the final pass captures that level again.
+    /// drawn. NextLevel stops at the last level, which is captured again if the run began past the first.
     /// </summary>
     private IEnumerator CoCaptureScreen()
     {
