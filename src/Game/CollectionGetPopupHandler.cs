@@ -52,8 +52,6 @@ public class CollectionGetPopupHandler : MonoBehaviour , IPopupWnd, IHandlerBase
 	/// </summary>
 	private string GetCollectionImageName(string packageId)
 	{
-		string imageName = string.Empty;
-		
 		int value = 0;
 		switch(packageId)
 		{
@@ -75,9 +73,7 @@ public class CollectionGetPopupHandler : MonoBehaviour , IPopupWnd, IHandlerBase
 		}
 		
 		// The single leading 0 gives two digits only for values up to 9.
-		imageName = string.Format("pack0{0}_cha", value);
-		
-		return imageName;
+		return string.Format("pack0{0}_cha", value);
 	}
 	
 	void OnEscape()

@@ -47,7 +47,7 @@ public class CollectionItem : BMRecycler
 
             package = pack;
 
-            if (pack.record.Cleared == true)
+            if (pack.record.Cleared)
             {
                 silhouetteImage.gameObject.SetActive(false);
                 collectionImage.gameObject.SetActive(true);
@@ -55,7 +55,7 @@ public class CollectionItem : BMRecycler
                 collectionImage.spriteName = GetCollectionImageName(pack.id);
 
 
-                if (pack.record.ShownCollectionScene == true)
+                if (pack.record.ShownCollectionScene)
                 {
                     newBadge.SetActive(false);
                 }
@@ -68,7 +68,7 @@ public class CollectionItem : BMRecycler
                     pack.SaveContext();
                 }
 
-                if (pack.record.IsRewared == true)
+                if (pack.record.IsRewared)
                 {
                     gift.SetActive(false);
                 }
@@ -94,8 +94,6 @@ public class CollectionItem : BMRecycler
     {
         // Any id not listed falls back to 1. For example, "package3" gives "pack03_cha", and an
         // unknown id gives "pack01_cha".
-        string name = string.Empty;
-
         int id = 0;
         switch (_packageId)
         {
@@ -122,9 +120,7 @@ public class CollectionItem : BMRecycler
                 break;
         }
 
-        name = string.Format("pack0{0}_cha", id);
-
-        return name;
+        return string.Format("pack0{0}_cha", id);
     }
 
     private void OnClickGift(tk2dUIItem item)

@@ -36,7 +36,7 @@ public class CollectionSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
     #region IGameScene
     public void OnEnterScene(object obj)
     {
-        if (BMSoundHelper.IsPlaying("main_bgm") == false)
+        if (!BMSoundHelper.IsPlaying("main_bgm"))
             BMSoundHelper.PlayBGM("main_bgm", 0, true, true);
 
         BMSoundHelper.Play("pop_up", false, 1f);

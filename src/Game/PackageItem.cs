@@ -181,7 +181,6 @@ public class PackageItem : BMRecycler {
     /// </summary>
     private string GetCollectionImageName(string packageId) {
         
-        string image = string.Empty;
         int colNum = 0;
         
         switch (packageId) {
@@ -215,9 +214,7 @@ public class PackageItem : BMRecycler {
             break;
         }
         
-        image = string.Format("pack0{0}_cha", colNum);
-
-        return image;
+        return string.Format("pack0{0}_cha", colNum);
     }
     
     // 팩 버튼 클릭 시

@@ -89,9 +89,9 @@ public class PackageSceneHandler : MonoBehaviour, IGameScene, IHandlerBase {
 
         if (this.packageItems.Count > 0) {
             Vector3 pos = this.packageItems[this.packageItems.Count - 1].transform.localPosition;
-            // The coming-soon card goes one slot below the last pack, using the same 4.58 spacing
-            // as lineY.
-            pos.y -= 4.58f;
+            // The coming-soon card goes one slot below the last pack, using the same lineY spacing
+            // as the packs.
+            pos.y -= lineY;
             this.comingSoon.transform.localPosition = pos;
         }
         

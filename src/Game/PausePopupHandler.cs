@@ -85,7 +85,7 @@ public class PausePopupHandler : MonoBehaviour, IPopupWnd
 
 	private void SetSFX(bool isActive)
 	{
-		if (isActive == true)
+		if (isActive)
 			sfxIcon.spriteName = "icon_sfx_on";
 		else
 			sfxIcon.spriteName = "icon_sfx_off";
@@ -93,13 +93,13 @@ public class PausePopupHandler : MonoBehaviour, IPopupWnd
 
 	private void SetBGM(bool isActive)
 	{
-		if (isActive == true)
+		if (isActive)
 		{
 			bgmIcon.spriteName = "icon_bgm_on";
 
 			// Checks first so that reopening the popup does not restart the music that is already
 			// playing.
-			if (BMSoundHelper.IsPlaying("play_bgm") == false)
+			if (!BMSoundHelper.IsPlaying("play_bgm"))
 			{
 				BMSoundHelper.PlayBGM("play_bgm", 0, true, true);
 			}
@@ -108,7 +108,7 @@ public class PausePopupHandler : MonoBehaviour, IPopupWnd
 		{
 			bgmIcon.spriteName = "icon_bgm_off";
 
-			if (BMSoundHelper.IsPlaying("play_bgm") == true)
+			if (BMSoundHelper.IsPlaying("play_bgm"))
 			{
 				// Fades the music out over 0.5 seconds.
 				BMSoundHelper.StopBGM(0, true, 0.5f);
@@ -122,7 +122,7 @@ public class PausePopupHandler : MonoBehaviour, IPopupWnd
 		BMSoundHelper.Play("button", false);
 
 		// In tab mode the tab button shows the "more" icon; otherwise its icon is hidden.
-		if (Director.isTabMode == true)
+		if (Director.isTabMode)
 		{
 			item.transform.Find("Icon").gameObject.SetActive(true);
 			item.transform.Find("Icon").GetComponent<tk2dSprite>().spriteName = "icon_more";

@@ -54,9 +54,9 @@ public class RewardPopupHandler : MonoBehaviour, IPopupWnd
 
         coinCoint.gameObject.SetActive(false);
 
-        foreach (var coin in coins)
+        foreach (var coinObject in coins)
         {
-            coin.SetActive(false);
+            coinObject.SetActive(false);
         }
     }
 
@@ -120,9 +120,9 @@ public class RewardPopupHandler : MonoBehaviour, IPopupWnd
 
         coinCoint.gameObject.SetActive(true);
 
-        foreach(var coin in coins)
+        foreach(var coinObject in coins)
         {
-            coin.SetActive(true);
+            coinObject.SetActive(true);
         }
 
         pangFlare.SetActive(true);
@@ -133,10 +133,10 @@ public class RewardPopupHandler : MonoBehaviour, IPopupWnd
 
         yield return new WaitForSeconds(afterPopDelay);
 
-        foreach (var coin in coins)
+        foreach (var coinObject in coins)
         {
             // Starts one flying-coin animation from the position of each coin object.
-            this.coin.GainAnimation(coin.transform.position, 1.0f, true);
+            this.coin.GainAnimation(coinObject.transform.position, 1.0f, true);
         }
 
         yield return new WaitForSeconds(closePopupDelay);
