@@ -250,9 +250,7 @@ public class CommonOverlayHandler : MonoBehaviour, IUIOverlay {
         Vector3 screenPos = cam.WorldToScreenPoint (coinIconTransform.position);
         // Converts the icon position through this overlay's camera and back, to get the coin
         // target in world space.
-        Vector3 iconGlobalPos = cam.ScreenToWorldPoint (screenPos);
-
-        return iconGlobalPos;
+        return cam.ScreenToWorldPoint (screenPos);
     }
 
     public void SetLevelText () {
@@ -324,10 +322,10 @@ public class CommonOverlayHandler : MonoBehaviour, IUIOverlay {
     }
 
     void OnClosePausePopup (object obj) {
-        PausePopupHandler.PAUSE_CLOSE_TYPE type = (PausePopupHandler.PAUSE_CLOSE_TYPE)obj;
-        if (type == PausePopupHandler.PAUSE_CLOSE_TYPE.HOME) {
+        PausePopupHandler.PAUSE_CLOSE_TYPE closeType = (PausePopupHandler.PAUSE_CLOSE_TYPE)obj;
+        if (closeType == PausePopupHandler.PAUSE_CLOSE_TYPE.HOME) {
             Scene.ChangeTo ("MainScene");
-        } else if ( type == PausePopupHandler.PAUSE_CLOSE_TYPE.LEVEL ) {
+        } else if ( closeType == PausePopupHandler.PAUSE_CLOSE_TYPE.LEVEL ) {
 			Scene.ChangeTo( "LevelScene" );
         } else {
             // Nothing

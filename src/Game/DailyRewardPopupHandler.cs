@@ -38,7 +38,7 @@ public class DailyRewardPopupHandler : MonoBehaviour, IPopupWnd
 		coin.DisablePlusButton();
 
 		MakeDailyRewardItems();
-		SetButtonPostion();
+		SetRewardButtons();
 	}
 
 	public void OnLeavePopup()
@@ -55,7 +55,7 @@ public class DailyRewardPopupHandler : MonoBehaviour, IPopupWnd
 		rewardItems.Clear();
 	}
 
-	private void MakeDailyRewardItems()	// make 7 daily reward item 
+	private void MakeDailyRewardItems()	// make 7 daily reward items
 	{
 		float xStart = -2.422f;
 		float yStart = 2.436f;
@@ -98,7 +98,7 @@ public class DailyRewardPopupHandler : MonoBehaviour, IPopupWnd
 		}
 	}
 
-	private void SetButtonPostion()
+	private void SetRewardButtons()
 	{
 		// Doubling is offered only when a reward video is ready. Colliders are re-enabled because
 		// a claim click on an earlier visit left them disabled.

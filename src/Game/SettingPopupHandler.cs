@@ -23,16 +23,12 @@ public class SettingPopupHandler : MonoBehaviour, IPopupWnd
 	{
 		get
 		{
-			int isActive = (int)PlayerPrefs.GetInt("CSH_NOTIFICATION", 1);
-
-			return isActive == 0 ? false : true;
+			return PlayerPrefs.GetInt("CSH_NOTIFICATION", 1) != 0;
 		}
 
 		set
 		{
-			bool isActive = (bool)value;
-			int enable = isActive == false ? 0 : 1;
-			PlayerPrefs.SetInt("CSH_NOTIFICATION", enable);
+			PlayerPrefs.SetInt("CSH_NOTIFICATION", value ? 1 : 0);
 			// Saved immediately so the choice is written to disk.
 			PlayerPrefs.Save();
 		}

@@ -95,7 +95,7 @@ public class SpecialOfferPopupHandler : MonoBehaviour, IPopupWnd {
 
     IEnumerator CoSpecialOfferTimer() {
 
-        // Days are added back as hours below, so 1 day 2 h 3 m 4 s shows "26:02:03".
+        // Days are added back as hours below, so 1 day 2 h 3 m 4 s shows "26:03:04".
         TimeSpan remainTime = CommonFunc.SpecialOfferSaleEndTime - DateTime.Now;
 
         // The loop ends when days, hours, minutes and seconds are all zero or negative, so an end

@@ -72,7 +72,7 @@ public class StorePopupHandler : MonoBehaviour, IPopupWnd {
         }
         
         // Scroll length counts only the rows created, at 2.04 per row.
-        scroll.ContentLength = interval * (float)storeItems.Count;
+        scroll.ContentLength = interval * storeItems.Count;
     }
 
 #region Button Event

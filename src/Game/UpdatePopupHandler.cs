@@ -74,11 +74,7 @@ public class UpdatePopupHandler : MonoBehaviour, IPopupWnd {
             int intSavedVersion = PlayerPrefs.GetInt ("SavedUpdatePopupVersion", 0);
             if (currentVersion != null && currentVersion != string.Empty) {
                 int intCurrentVersion = Convert.ToInt32 (currentVersion);
-                if (intCurrentVersion > intSavedVersion) {
-                    return true;
-                } else {
-                    return false;
-                }
+                return intCurrentVersion > intSavedVersion;
             } else {
                 return false;
             }
