@@ -57,7 +57,7 @@ public class CommonOverlayHandler : MonoBehaviour, IUIOverlay {
 	void Update () {
 	}
 
-	public void OnEnterUIOveray (object param) {
+	public void OnEnterUIOverlay (object param) {
 		// param must be an OVERLAY_TYPE; the cast throws for anything else.
 		type = (OVERLAY_TYPE)param;
 		coin.UpdateCoin (false);
@@ -75,7 +75,7 @@ public class CommonOverlayHandler : MonoBehaviour, IUIOverlay {
 		}
 	}
 
-	public void OnLeaveUIOveray () {
+	public void OnLeaveUIOverlay () {
 		TurnOffAll ();
 		StopSpecialOfferTimer ();
 	}

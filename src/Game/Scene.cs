@@ -139,7 +139,7 @@ public static class Scene {
 		if (!overlays.Contains(overlay)) {
 			overlays.Add(overlay);
 		}
-		overlay.GetComponent<PriveLio.UI.IUIOverlay>().OnEnterUIOveray(param);
+		overlay.GetComponent<PriveLio.UI.IUIOverlay>().OnEnterUIOverlay(param);
 	}
 
 	public static void CloseOverlay(string name) {
@@ -148,7 +148,7 @@ public static class Scene {
 			return;
 		}
 		overlays.Remove(overlay);
-		overlay.GetComponent<PriveLio.UI.IUIOverlay>().OnLeaveUIOveray();
+		overlay.GetComponent<PriveLio.UI.IUIOverlay>().OnLeaveUIOverlay();
 		overlay.SetActive(false);
 	}
 

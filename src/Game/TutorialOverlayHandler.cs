@@ -60,13 +60,13 @@ public class TutorialOverlayHandler : MonoBehaviour, IUIOverlay {
 		Scene.CloseOverlay("TutorialOverlay");
 	}
 
-	public void OnEnterUIOveray(object param) {
+	public void OnEnterUIOverlay(object param) {
 		isWaitingTarget = false;
 		isTargetDone = false;
 		StartCoroutine((string)param);
 	}
 
-	public void OnLeaveUIOveray() {
+	public void OnLeaveUIOverlay() {
 		StopAllCoroutines();
 	}
 

@@ -3,8 +3,8 @@ namespace PriveLio.UI {
 	/// An overlay that Scene.ShowOverlay shows above the scene; it gets the param that ShowOverlay was given.
 	/// </summary>
 	public interface IUIOverlay {
-		void OnEnterUIOveray(object param);
-		void OnLeaveUIOveray();
+		void OnEnterUIOverlay(object param);
+		void OnLeaveUIOverlay();
 		void DoDataExchange();
 	}
 }
