@@ -4,7 +4,7 @@ using System.IO;
 using System.Text.Json;
 using Xunit;
 
-// Job 12 (daily reward), 13 (store, NeedCoins), 14 (remove-ads popup, special offer) and 15 (settings).
+// The daily reward, the store and NeedCoins, the remove-ads popup and the special offer, and the settings.
 public class CoinTests {
 	static string Today(int days = 0) {
 		return DateTime.Today.AddDays(days).ToString("yyyyMMdd");
@@ -133,7 +133,7 @@ public class CoinTests {
 	}
 }
 
-// Job 13 and 14: a purchase that pays. The app store stand-in pays only on the test's own call, so
+// The store and the special offer: a purchase that pays. The app store stand-in pays only on the test's own call, so
 // this runs the game in this process (process-wide state: the "Game" collection).
 [Collection("Game")]
 public class CoinTestsPaidStore {

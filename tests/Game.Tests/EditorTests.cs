@@ -6,7 +6,7 @@ using Data;
 using JsonFx.Json;
 using Xunit;
 
-// Job 19 (level editor: load, paint, answers, sums and their check colours, save and its refusals, switch, play), on a copy of Assets.
+// The level editor (load, paint, answers, sums and their check colours, save and its refusals, switch, play), on a copy of Assets.
 public class EditorTests : IDisposable {
 	const string Tile = "EditorScene/BoardRoot/EditorTile";
 	readonly string work = HostRun.CopyOfAssets();

@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-// Job 2 (play from the main menu), 3 (packages), 4 (levels) and 11 (collection).
+// Play from the main menu, the packages, the levels and the collection.
 public class MenuTests {
 	const string Packages = "PackageScene/Scroll/Contents/";
 	const string Levels = "LevelScene/Scroll/Contents/";

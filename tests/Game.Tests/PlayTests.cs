@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Text.Json;
 using Xunit;
 
-// Job 5 (play a level), 6 (take a die back), 7 (hints), 8 (replay and pause), 9 (reward levels) and 10 (rating).
+// Play a level, take a die back, hints, replay and pause, reward levels and the rating.
 public class PlayTests {
 	const string Menu = "tap DailyRewardPopup/CloseButton; tap MainScene/PlayButton; wait 1; ";
 	const string Tile = "PlayScene/Board/BoardTile";

@@ -1,7 +1,7 @@
 using System;
 using Xunit;
 
-// Job 1 (start), 16 (quit popup) and 17 (update popup).
+// The start, the quit popup and the update popup.
 public class StartTests {
 	[Fact]
 	public void FirstStartShowsTheMainMenuWithMusicCoinsAndTheDailyReward() {

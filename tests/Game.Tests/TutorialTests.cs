@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Xunit;
 
-// Job 18 (tutorials on their levels and on the first wrong sum, advancing on the player's action).
+// Tutorials on their levels and on the first wrong sum, advancing on the player's action.
 public class TutorialTests {
 	const string Message = "TutorialOverlay/MessageText";
 	const string Tile = "PlayScene/Board/BoardTile";
