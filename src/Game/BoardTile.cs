@@ -278,11 +278,11 @@ public class BoardTile : Tile {
 	public void OnChangedSumTile(BoardTile bt) {
 		Debugger.Assert(bt != null, "BoardTile.OnChangedSumTile bt == null");
 
-		if (IsSumArea == false) {
+		if (!IsSumArea) {
 			return;
 		}
 
-		if (IsContainsList(bt) == false) {
+		if (!IsContainsList(bt)) {
 			return;
 		}
 
@@ -363,7 +363,7 @@ public class BoardTile : Tile {
 
 				// The "FirstWrong" PlayerPrefs key makes this tutorial hook fire at most once per
 				// install, and only when no tutorial is already showing.
-				if (!PlayerPrefs.HasKey("FirstWrong") && TutorialOverlayHandler.IsActive() == false) {
+				if (!PlayerPrefs.HasKey("FirstWrong") && !TutorialOverlayHandler.IsActive()) {
 					string nextTutorialId = TutorialOverlayHandler.GetAvailable(99999999);
 					if (nextTutorialId != null) {
 						TutorialOverlayHandler.Activate(nextTutorialId);
@@ -502,7 +502,7 @@ public class BoardTile : Tile {
 		usedHint = false;
 		mysteryOpened = false;
 		
-		if (hintDice.activeSelf == true) {
+		if (hintDice.activeSelf) {
 			hintDice.GetComponent<Animator>().Play("idle");
 			hintDice.SetActive (false);
 		}

@@ -127,7 +127,7 @@ public class DailyRewardPopupHandler : MonoBehaviour, IPopupWnd
 		// Disabling both buttons stops a second claim while the reward coroutine runs.
 		item.GetComponent<Collider>().enabled = false;
 
-		if (rewardAdsButtons.activeSelf == true)
+		if (rewardAdsButtons.activeSelf)
 		{
 			rewardAdsButtons.transform.Find("GetDoubleButton").GetComponent<Collider>().enabled = false;
 		}

@@ -45,7 +45,7 @@ public class NeedCoinsPopupHandler : MonoBehaviour, IPopupWnd
 		Platform.SetRecoverPoint("videoad");
 		AdManager.ShowVideo("StoreRewardAds", (bool success) =>
 		{
-			if (success == true)
+			if (success)
 			{
 				Wallet.Gain("coin", 30, "StoreRewardAds");
 

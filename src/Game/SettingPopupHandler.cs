@@ -113,7 +113,7 @@ public class SettingPopupHandler : MonoBehaviour, IPopupWnd
 
 		// Registers or removes the daily alarm every time the popup opens, not only when it is
 		// toggled.
-		if (EnableNotification == true)
+		if (EnableNotification)
 		{
 			CSHAlarm.RegisterDailyAlarm2();
 		}
@@ -125,7 +125,7 @@ public class SettingPopupHandler : MonoBehaviour, IPopupWnd
 
 	private void SetSFX(bool isActive)
 	{
-		if (isActive == true)
+		if (isActive)
 			sfxIcon.spriteName = "icon_sfx_on";
 		else
 			sfxIcon.spriteName = "icon_sfx_off";
@@ -133,12 +133,12 @@ public class SettingPopupHandler : MonoBehaviour, IPopupWnd
 
 	private void SetBGM(bool isActive)
 	{
-		if (isActive == true)
+		if (isActive)
 		{
 			bgmIcon.spriteName = "icon_bgm_on";
 			// Turning music on starts main_bgm unless it is already playing. Turning it off only
 			// changes the icon here.
-			if(BMSoundHelper.IsPlaying("main_bgm") == false)
+			if(!BMSoundHelper.IsPlaying("main_bgm"))
             {
 				BMSoundHelper.PlayBGM("main_bgm", 0, true, true);
 			}
