@@ -768,7 +768,7 @@ public class Board : MonoBehaviour {
 					// Only the first direction that matches gets plus icons, checked in the order
 					// written here. Icons go between the tiles of the line, so a line of n tiles
 					// gets n - 1 icons.
-					if(((int)tiles[i].Direction & (int)DIRECTION.UP) == (int)DIRECTION.UP) {
+					if((tiles[i].Direction & DIRECTION.UP) == DIRECTION.UP) {
 						for(int j = 0; j < tiles[i].upDirLists.Count - 1; j++) {
 							BMRecycler bmRecycler = BMPool.GetItem<BMRecycler>("plus", transform);
 							Vector3 plusPosition = tiles[i].upDirLists[j].transform.localPosition;
@@ -777,7 +777,7 @@ public class Board : MonoBehaviour {
 							bmRecycler.transform.localPosition = plusPosition;
 							plusIcons.Add(bmRecycler);
 						}
-					} else if(((int)tiles[i].Direction & (int)DIRECTION.UP_RIGHT) == (int)DIRECTION.UP_RIGHT) {
+					} else if((tiles[i].Direction & DIRECTION.UP_RIGHT) == DIRECTION.UP_RIGHT) {
 						for(int j = 0; j < tiles[i].upRightDirLists.Count - 1; j++) {
 							BMRecycler bmRecycler = BMPool.GetItem<BMRecycler>("plus", transform);
 							Vector3 plusPosition = tiles[i].upRightDirLists[j].transform.localPosition;
@@ -787,7 +787,7 @@ public class Board : MonoBehaviour {
 							bmRecycler.transform.localPosition = plusPosition;
 							plusIcons.Add(bmRecycler);
 						}
-					} else if(((int)tiles[i].Direction & (int)DIRECTION.DOWN_RIGHT) == (int)DIRECTION.DOWN_RIGHT) {
+					} else if((tiles[i].Direction & DIRECTION.DOWN_RIGHT) == DIRECTION.DOWN_RIGHT) {
 						for(int j = 0; j < tiles[i].downRightDirLists.Count - 1; j++) {
 							BMRecycler bmRecycler = BMPool.GetItem<BMRecycler>("plus", transform);
 							Vector3 plusPosition = tiles[i].downRightDirLists[j].transform.localPosition;
@@ -797,7 +797,7 @@ public class Board : MonoBehaviour {
 							bmRecycler.transform.localPosition = plusPosition;
 							plusIcons.Add(bmRecycler);
 						}
-					} else if(((int)tiles[i].Direction & (int)DIRECTION.DOWN) == (int)DIRECTION.DOWN) {
+					} else if((tiles[i].Direction & DIRECTION.DOWN) == DIRECTION.DOWN) {
 						for(int j = 0; j < tiles[i].downDirLists.Count - 1; j++) {
 							BMRecycler bmRecycler = BMPool.GetItem<BMRecycler>("plus", transform);
 							Vector3 plusPosition = tiles[i].downDirLists[j].transform.localPosition;
@@ -806,7 +806,7 @@ public class Board : MonoBehaviour {
 							bmRecycler.transform.localPosition = plusPosition;
 							plusIcons.Add(bmRecycler);
 						}
-					} else if(((int)tiles[i].Direction & (int)DIRECTION.DOWN_LEFT) == (int)DIRECTION.DOWN_LEFT) {
+					} else if((tiles[i].Direction & DIRECTION.DOWN_LEFT) == DIRECTION.DOWN_LEFT) {
 						for(int j = 0; j < tiles[i].downLeftDirLists.Count - 1; j++) {
 							BMRecycler bmRecycler = BMPool.GetItem<BMRecycler>("plus", transform);
 							Vector3 plusPosition = tiles[i].downLeftDirLists[j].transform.localPosition;
@@ -816,7 +816,7 @@ public class Board : MonoBehaviour {
 							bmRecycler.transform.localPosition = plusPosition;
 							plusIcons.Add(bmRecycler);
 						}
-					} else if(((int)tiles[i].Direction & (int)DIRECTION.UP_LEFT) == (int)DIRECTION.UP_LEFT) {
+					} else if((tiles[i].Direction & DIRECTION.UP_LEFT) == DIRECTION.UP_LEFT) {
 						for(int j = 0; j < tiles[i].upLeftDirLists.Count - 1; j++) {
 							BMRecycler bmRecycler = BMPool.GetItem<BMRecycler>("plus", transform);
 							Vector3 plusPosition = tiles[i].upLeftDirLists[j].transform.localPosition;
