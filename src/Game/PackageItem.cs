@@ -75,11 +75,6 @@ public class PackageItem : BMRecycler {
                 this.silhouetteImage.spriteName = GetCollectionImageName(pack.id);
                 this.collectionImage.gameObject.SetActive(false);
                 this.collectionAnimator.Play("idle");
-                if (pack.id == "package5") {
-                    this.silhouetteImage.transform.localPosition = new Vector3(0f, -0.143f, -0.1f);
-                } else {
-                    this.silhouetteImage.transform.localPosition = new Vector3(0f, 0.153f, -0.1f);
-                }
             }
 
         } else {
@@ -96,12 +91,13 @@ public class PackageItem : BMRecycler {
             this.silhouetteImage.gameObject.SetActive(true);
             this.silhouetteImage.spriteName = GetCollectionImageName(pack.id);
             this.collectionImage.gameObject.SetActive(false);
+        }
 
-            if (pack.id == "package5") {
-                this.silhouetteImage.transform.localPosition = new Vector3(0f, -0.143f, -0.1f);
-            } else {
-                this.silhouetteImage.transform.localPosition = new Vector3(0f, 0.153f, -0.1f);
-            }
+        // Set on every card, whichever state shows the silhouette.
+        if (pack.id == "package5") {
+            this.silhouetteImage.transform.localPosition = new Vector3(0f, -0.143f, -0.1f);
+        } else {
+            this.silhouetteImage.transform.localPosition = new Vector3(0f, 0.153f, -0.1f);
         }
     }
     
